@@ -12,7 +12,7 @@ public class DrawAction : Action
 
     public override void perform(Card card)
     {
-        base.perform(source);
+        base.perform(card);
         resolve();
     }
 

@@ -274,6 +274,13 @@ public class ChatClient : Photon.MonoBehaviour
         s_client.Disconnect("Requested by user");
     }
 
+    public void Disable()
+    {
+        if (s_client != null) Shutdown();
+        chatTextLines.Clear();
+        enabled = false;
+    }
+
     void OnGUI()
     {
         GUI.skin = GUISkin;

@@ -63,7 +63,7 @@ public class Eclipse : MonoBehaviour
 		{
 			if (TurnHelper.phase == TurnHelper.Phase.PRODUCTIONPHASE)
 			{
-				if ((Turn) TurnHelper.turn == (player.firstPlayer ? Turn.FIRSTPLAYER : Turn.SECONDPLAYER))
+				if (TurnHelper.turn == (player.firstPlayer ? TurnHelper.Turn.FIRSTPLAYERTURN : TurnHelper.Turn.SECONDPLAYERTURN))
 				{
 					player.destroyAction.perform(source);
 

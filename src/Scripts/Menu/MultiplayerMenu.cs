@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class MultiplayerMenu : Menu {
-    public ChatPhoton chatPhoton;
+    public ChatClient chatPhoton;
 
 	// Use this for initialization
 	void Start () {

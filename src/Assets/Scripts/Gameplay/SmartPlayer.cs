@@ -548,7 +548,7 @@ public class SmartPlayer : MonoBehaviour
     public void writeDebug(String message) { }
 
 
-    public void pass(bool keepInitiative)
+    public void pass(bool keepInitiative = false)
     {
         if (!keepInitiative)
         {

@@ -15,7 +15,7 @@ public class Table : MonoBehaviour
     public GameObject cardPrefab;
     public AudioClip battleMusic;
     private bool playingBattleMusic = true;
-    public GameMenu gamemenu;
+    public LobbyMenu gamemenu;
     public GameObject tableModel;
     private Color battleColor;
     private Color normalColor = new Color(1.0F, 1.0F, 1.0F);

@@ -6,7 +6,7 @@ public class LobbyMenu : MonoBehaviour
 	private bool fxOn;
 	public GUISkin GUISkin;
 	private Rect gameMenuWindow;
-	private bool displayingGameMenu;
+	private bool displayingGameMenu { get { return GameHelper.displayingGameMenu; } set { GameHelper.displayingGameMenu = value; } }
 	private bool displayShortcut;
 	private bool displayCredits;
 	public bool mayBeDisplayed;

@@ -1,0 +1,53 @@
+// The "Menu" scene: the main menu and its panels (single player, options, multiplayer), the deck chooser,
+// the training item, the loading screen and the sign-in.
+using UnityEngine;
+
+public static partial class Scenes
+{
+	static readonly bool menu = add("Menu", buildMenu);
+
+	static void buildMenu()
+	{
+		make("Main Camera", typeof(Camera), typeof(AudioListener));
+		make("Light", typeof(Light));
+		GameObject background = make("Background");
+
+		RotatingWheel wheel = make<RotatingWheel>("RotatingWheel");
+		Object.DontDestroyOnLoad(wheel.gameObject);
+		LoadingScreen loading = make<LoadingScreen>("loadingscreen");
+		loading.rotatingwheel = wheel.gameObject;
+
+		PlayerLogin login = make<PlayerLogin>("PlayerLogin");
+		login.playerName = GameHost.PlayerName;
+
+		MainMenu main = make<MainMenu>("MainMenu", typeof(AudioSource));
+		main.rotatingWheel = wheel;
+		main.background = background.transform;
+		main.light = GameObject.Find("Light").transform;
+
+		SinglePlayerMenu single = make<SinglePlayerMenu>("SinglePlayerMenu", typeof(AudioSource));
+		single.parentMenu = main;
+		single.tutorialButtonContent = make<TutorialButtonContent>("TutorialButtonContent", typeof(AudioSource));
+		single.tutorialButtonContent.loadingscreen = loading;
+		single.skirmishButtonContent = make<SkirmishButtonContent>("SkirmishButtonContent", typeof(AudioSource));
+		single.challengesButtonContent = make<ChallengesButtonContent>("ChallengesButtonContent", typeof(AudioSource));
+		single.challengesButtonContent.loadingscreen = loading;
+
+		OptionsMenu options = make<OptionsMenu>("OptionsMenu", typeof(AudioSource));
+		options.parentMenu = main;
+		MultiplayerMenu multi = make<MultiplayerMenu>("MultiplayerMenu", typeof(AudioSource));
+		multi.parentMenu = main;
+		multi.chatPhoton = make<ChatClient>("ChatClient", typeof(AudioSource));
+		main.singlePlayerMenu = single;
+		main.optionsMenu = options;
+		main.multiplayerMenu = multi;
+
+		make<SelectDeck>("SelectDeck", typeof(AudioSource));
+		ToCustomMatch training = make<ToCustomMatch>("Training", typeof(GUIText), typeof(AudioSource));
+		training.loadingscreen = loading;
+		training.guiText.text = "Training";
+		training.text = training.guiText;
+		VersionTextButton version = make<VersionTextButton>("VersionText", typeof(GUIText));
+		version.login = login;
+	}
+}
