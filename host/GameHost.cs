@@ -19,6 +19,7 @@ public class GameHost
 		string home = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 		Application.persistentDataPath = dataPath ?? Environment.GetEnvironmentVariable("DW_DATA") ?? Path.Combine(home, "DraconianWars");
 		Directory.CreateDirectory(Application.persistentDataPath);
+		Screen.restore();
 		string src = FindSource();
 		UnityEngine.Resources.root = resourcesRoot ?? Path.Combine(src ?? ".", "Assets", "Resources");
 		Application.dataPath = Path.Combine(src ?? ".", "Assets");

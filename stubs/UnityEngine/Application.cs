@@ -72,8 +72,8 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		public static int currentLevel { get; private set; } = 3;
-		public static void SetQualityLevel(int index) { currentLevel = index; }
+		public static int currentLevel { get { return PlayerPrefs.GetInt("UnityGraphicsQuality", 3); } }
+		public static void SetQualityLevel(int index) { PlayerPrefs.SetInt("UnityGraphicsQuality", index); }
 	}
 
 	public static class Gizmos

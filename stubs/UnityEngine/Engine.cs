@@ -275,7 +275,7 @@ namespace UnityEngine
 				// a web request is real: wait for it in real time rather than running frames
 				while (coroutines.Any(c => c.waitFor is WWW w && !w.isDone) && DateTime.UtcNow < giveUp) Thread.Sleep(5);
 				frame();
-				string now = string.Join("\n", GUI.widgets);
+				string now = string.Join("\n", GUI.widgets.Select(w => w + " " + w.at));
 				same = now == last ? same + 1 : 0;
 				last = now;
 				bool waiting = invokes.Count > 0 || coroutines.Any(c => c.waitFor is float) || pendingLevel != null;

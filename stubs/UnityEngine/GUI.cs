@@ -13,6 +13,7 @@ namespace UnityEngine
 		static readonly string[] plain = { "button", "label", "box", "textfield", "toggle", "window" };
 		public int index;
 		public string kind, text, style, value;
+		internal Rect at;   // where on the screen (a layout widget: its group's rect); the screen settles when nothing moves
 		public override string ToString()
 		{
 			return "[" + index + "] " + kind + (string.IsNullOrEmpty(text) ? "" : " \"" + text.Replace("\n", " | ") + "\"")
@@ -66,19 +67,45 @@ namespace UnityEngine
 		// Host input for the next frame, by widget number.
 		internal static Dictionary<int, string> input = new Dictionary<int, string>(), nextInput = new Dictionary<int, string>();
 
-		internal static void beginFrame() { recording = new List<Widget>(); input = nextInput; nextInput = new Dictionary<int, string>(); layoutY = 0; }
-		internal static void resetState() { _skin = null; matrix = Matrix4x4.identity; color = new Color(1, 1, 1); depth = 0; }
+		// Groups, areas and windows move and clip what is inside them; a widget wholly off the screen is not seen.
+		struct Clip { public float x, y; public Rect rect; }
+		static Stack<Clip> clips = new Stack<Clip>();
+		static Clip clip;
+
+		internal static void beginFrame() { recording = new List<Widget>(); input = nextInput; nextInput = new Dictionary<int, string>(); }
+		internal static void resetState()
+		{
+			_skin = null; matrix = Matrix4x4.identity; color = new Color(1, 1, 1); depth = 0;
+			clips.Clear(); clip = new Clip { rect = new Rect(0, 0, Screen.width, Screen.height) }; layoutY = 0;
+		}
 		internal static void endFrame() { widgets = recording; }
 		internal static void reset() { recording.Clear(); widgets = new List<Widget>(); input.Clear(); nextInput.Clear(); defaultSkin = new GUISkin(); resetState(); }
 
-		// Records a widget; returns the host's input for it in this frame (null when none).
-		internal static string record(string kind, string text, GUIStyle style, string value, Rect rect)
+		static Rect intersect(Rect a, Rect b)
 		{
-			var w = new Widget { index = recording.Count + 1, kind = kind, text = text ?? "", style = style?.name, value = value };
+			float x = Math.Max(a.x, b.x), y = Math.Max(a.y, b.y);
+			return new Rect(x, y, Math.Max(0, Math.Min(a.xMax, b.xMax) - x), Math.Max(0, Math.Min(a.yMax, b.yMax) - y));
+		}
+		static bool seen(Rect r) { return r.width > 0 && r.height > 0; }
+		internal static void push(Rect r, bool screenSpace)
+		{
+			clips.Push(clip);
+			var abs = screenSpace ? r : new Rect(clip.x + r.x, clip.y + r.y, r.width, r.height);
+			clip = new Clip { x = abs.x, y = abs.y, rect = intersect(screenSpace ? new Rect(0, 0, Screen.width, Screen.height) : clip.rect, abs) };
+		}
+		internal static void pop() { if (clips.Count > 0) clip = clips.Pop(); }
+
+		// Records a widget that can be seen (a rect relative to the current group, or null for a layout widget);
+		// returns the host's input for it in this frame (null when none).
+		internal static string record(string kind, string text, GUIStyle style, string value, Rect? rect)
+		{
+			Rect at = rect == null ? clip.rect : intersect(clip.rect, new Rect(clip.x + rect.Value.x, clip.y + rect.Value.y, rect.Value.width, rect.Value.height));
+			if (!seen(at)) return null;
+			var w = new Widget { index = recording.Count + 1, kind = kind, text = text ?? "", style = style?.name, value = value, at = at };
 			recording.Add(w);
 			return input.TryGetValue(w.index, out string v) ? v : null;
 		}
-		internal static Rect layoutRect(GUILayoutOption[] options)
+		internal static Rect? layoutRect(GUILayoutOption[] options)
 		{
 			float w = 100, h = 20;
 			foreach (GUILayoutOption o in options ?? new GUILayoutOption[0]) {
@@ -87,7 +114,7 @@ namespace UnityEngine
 			}
 			lastRect = new Rect(0, layoutY, w, h);
 			layoutY += h;
-			return lastRect;
+			return null;
 		}
 		static string name(Texture t) { return t == null ? "" : t.name; }
 
@@ -110,13 +137,13 @@ namespace UnityEngine
 		{
 			return slider(value, leftValue, rightValue, position);
 		}
-		internal static float slider(float value, float left, float right, Rect rect)
+		internal static float slider(float value, float left, float right, Rect? rect)
 		{
 			string set = record("slider", "", null, value.ToString("0.##") + " of " + left + ".." + right, rect);
 			if (set == null || !float.TryParse(set, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v)) return value;
 			return Math.Max(Math.Min(left, right), Math.Min(Math.Max(left, right), v));
 		}
-		internal static bool toggle(bool value, string text, GUIStyle style, Rect rect)
+		internal static bool toggle(bool value, string text, GUIStyle style, Rect? rect)
 		{
 			return record("toggle", text, style, value ? "on" : "off", rect) != null ? !value : value;
 		}
@@ -125,15 +152,19 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
 		{
-			record("window", text, "window", null, clientRect);
-			func(id);
+			push(clientRect, true);
+			if (seen(clip.rect)) {
+				record("window", text, "window", null, null);
+				func(id);
+			}
+			pop();
 			return clientRect;
 		}
 		public static void DragWindow() { }
 		public static void DragWindow(Rect position) { }
 		public static void BringWindowToFront(int windowID) { }
-		public static void BeginGroup(Rect position) { }
-		public static void EndGroup() { }
+		public static void BeginGroup(Rect position) { push(position, false); }
+		public static void EndGroup() { pop(); }
 	}
 
 	public static class GUILayout
@@ -167,8 +198,8 @@ namespace UnityEngine
 		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
-		public static void BeginArea(Rect screenRect) { }
-		public static void EndArea() { }
+		public static void BeginArea(Rect screenRect) { GUI.push(screenRect, false); }
+		public static void EndArea() { GUI.pop(); }
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
 		public static void EndScrollView() { }
 	}
@@ -305,8 +336,15 @@ namespace UnityEngine
 			get { return new[] { new Resolution { width = 800, height = 600 }, new Resolution { width = 1024, height = 768 }, new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } }; }
 		}
 		public static Resolution currentResolution { get { return current; } }
-		public static void SetResolution(int width, int height, bool fullscreen) { current = new Resolution { width = width, height = height }; fullScreen = fullscreen; }
-		internal static void reset() { SetResolution(1024, 768, false); }
+		// The player keeps the screen it was last given, as Unity's player does, in its own keys.
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			current = new Resolution { width = width, height = height }; fullScreen = fullscreen;
+			PlayerPrefs.SetInt("Screenmanager Resolution Width", width); PlayerPrefs.SetInt("Screenmanager Resolution Height", height); PlayerPrefs.SetInt("Screenmanager Is Fullscreen mode", fullscreen ? 1 : 0);
+		}
+		internal static void reset() { current = new Resolution { width = 1024, height = 768 }; fullScreen = false; }
+		/// <summary>Host: the screen the player was last given.</summary>
+		public static void restore() { SetResolution(PlayerPrefs.GetInt("Screenmanager Resolution Width", width), PlayerPrefs.GetInt("Screenmanager Resolution Height", height), PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode", 0) == 1); }
 		static Screen() { reset(); }
 	}
 }

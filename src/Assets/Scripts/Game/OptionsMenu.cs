@@ -371,9 +371,9 @@ public class OptionsMenu : Menu {
             displaySettings = false;
             
             // DEVOLVEMOS EL VOLUMEN ANTERIOR
-            audio.volume = PlayerPrefs.GetFloat("Sound");
-            MainMenu.changeVolume(PlayerPrefs.GetFloat("Sound"));
-            volumeSlider = PlayerPrefs.GetFloat("Sound") * 100;
+            audio.volume = PlayerPrefs.GetFloat("Sound", 1);
+            MainMenu.changeVolume(PlayerPrefs.GetFloat("Sound", 1));
+            volumeSlider = PlayerPrefs.GetFloat("Sound", 1) * 100;
         }
         GUILayout.FlexibleSpace();
 
