@@ -12,8 +12,11 @@ public class GameHost
 	public static string PlayerName = "Player";
 
 	/// <summary>Settings: the data folder (env DW_DATA), the game's Resources folder, the player name
-	/// (env DW_PLAYER) and where the game's web hosts go (env DW_WEB_HOST: "host:port" for all, or "name=host:port,...").</summary>
-	public GameHost(string dataPath = null, string resourcesRoot = null, string playerName = null, string webHost = null)
+	/// (env DW_PLAYER) and where the game's web hosts go (env DW_WEB_HOST: "host:port" for all, or "name=host:port,..."),
+	/// the lobby chat's server (env DW_CHAT_HOST, "host:port") and the Photon game server (env DW_PHOTON_HOST, "host:port";
+	/// unset: the rooms are kept in this program).</summary>
+	public GameHost(string dataPath = null, string resourcesRoot = null, string playerName = null, string webHost = null,
+		string chatHost = null, string photonHost = null)
 	{
 		Engine.reset();
 		string home = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
@@ -30,6 +33,9 @@ public class GameHost
 			if (eq < 0) WWW.hostMap["*"] = entry.Trim();
 			else WWW.hostMap[entry.Substring(0, eq).Trim()] = entry.Substring(eq + 1).Trim();
 		}
+		Lidgren.Network.NetClient.hostMap.Clear();
+		Lidgren.Network.NetClient.hostMap["*"] = chatHost ?? Environment.GetEnvironmentVariable("DW_CHAT_HOST") ?? "127.0.0.1:14242";
+		PhotonNetwork.serverAddress = photonHost ?? Environment.GetEnvironmentVariable("DW_PHOTON_HOST");
 		Engine.levels = Scenes.levels.ToList();
 		Engine.findScene = name => {
 			if (Scenes.Has(name)) return () => Scenes.Build(name);
@@ -39,9 +45,9 @@ public class GameHost
 	}
 
 	/// <summary>The project's src folder, searched upwards from the program and the working folder.</summary>
-	public static string FindSource()
+	public static string FindSource([System.Runtime.CompilerServices.CallerFilePath] string here = "")
 	{
-		foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+		foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory(), Path.GetDirectoryName(here) })
 			for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
 				if (Directory.Exists(Path.Combine(d.FullName, "src", "Assets", "Resources"))) return Path.Combine(d.FullName, "src");
 		return null;

@@ -1,5 +1,5 @@
 // The "Menu" scene: the main menu and its panels (single player, options, multiplayer), the deck chooser,
-// the training item, the loading screen and the sign-in.
+// the training item, the loading screen and the sign-in, the lobby chat and the room's level loader.
 using UnityEngine;
 
 public static partial class Scenes
@@ -35,9 +35,14 @@ public static partial class Scenes
 
 		OptionsMenu options = make<OptionsMenu>("OptionsMenu", typeof(AudioSource));
 		options.parentMenu = main;
+		// the lobby chat starts (and so disables itself) before the panel that may enable it at once
+		ChatClient chat = make<ChatClient>("ChatClient", typeof(AudioSource));
+		// the room's level loader stays from the first Menu on (DontDestroyOnLoad)
+		GameObject loader = GameObject.Find("/LevelLoader");
+		chat.levelLoader = loader != null ? loader.GetComponent<LevelLoader>() : make<LevelLoader>("LevelLoader");
 		MultiplayerMenu multi = make<MultiplayerMenu>("MultiplayerMenu", typeof(AudioSource));
 		multi.parentMenu = main;
-		multi.chatPhoton = make<ChatClient>("ChatClient", typeof(AudioSource));
+		multi.chatPhoton = chat;
 		main.singlePlayerMenu = single;
 		main.optionsMenu = options;
 		main.multiplayerMenu = multi;

@@ -1,55 +1,71 @@
 // Stand-in for Photon PUN classic (Exit Games): PhotonNetwork, Room, PhotonPlayer, PhotonTargets.
-// PUN is the client of a game server. This stand-in plays both in this process: it connects at once,
-// keeps the rooms here (the creator is the master client), runs RPCs whose targets include this
-// client, and sends the Photon callbacks (OnCreatedRoom, OnJoinedRoom, ...) to the scene's
-// MonoBehaviours. Nobody else joins a room here, so Others/OthersBuffered reach nobody and
-// OnPhotonSerializeView is sent nowhere.
+// PUN is the client of a game server. When the host names a server (PhotonNetwork.serverAddress, the stand-in
+// game server of stubs/Server) this client speaks to it (ServerLink.cs): rooms are kept there, RPCs go to the
+// room's other players, and the master client sends its observed views' data (OnPhotonSerializeView).
+// Otherwise the rooms are kept in this process: it connects at once, nobody else joins a room, Others and
+// OthersBuffered reach nobody and OnPhotonSerializeView is sent nowhere.
+// Either way the room's creator is the master client, RPCs whose targets include this client run here at
+// once, and the Photon callbacks (OnCreatedRoom, OnJoinedRoom, OnPhotonPlayerConnected, ...) go to the
+// scene's MonoBehaviours.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
 public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered }
 
-public class PhotonPlayer { }
+public class PhotonPlayer
+{
+	public readonly int ID;
+	public readonly bool isLocal;
+	public PhotonPlayer(int id, bool isLocal) { ID = id; this.isLocal = isLocal; }
+}
 
 public class Room
 {
-	internal readonly string name;
+	public readonly string name;
 	internal readonly bool open;
 	internal readonly int maxPlayers;
 	internal List<PhotonPlayer> players = new List<PhotonPlayer>();
 	internal PhotonPlayer masterClient;
-	// The buffered RPCs the server keeps for players joining later.
+	// In this process: the buffered RPCs the server keeps for players joining later.
 	internal List<BufferedRpc> buffer = new List<BufferedRpc>();
 	internal Room(string name, bool open, int maxPlayers) { this.name = name; this.open = open; this.maxPlayers = maxPlayers; }
+	public int playerCount { get { return players.Count; } }
 }
 
 internal struct BufferedRpc
 {
 	public PhotonPlayer sender;
-	public int group, levelPrefix;
+	public int group;
 	public PhotonView view;
 	public string method;
 	public object[] parameters;
 }
 
-public static class PhotonNetwork
+public static partial class PhotonNetwork
 {
+	/// <summary>Host: "host:port" of the game server to play through; null keeps the rooms in this process.</summary>
+	public static string serverAddress;
+
 	static readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
 	static readonly HashSet<int> blockedGroups = new HashSet<int>();
 	static int levelPrefix;
 
-	static readonly PhotonPlayer player = new PhotonPlayer();
+	static PhotonPlayer player = new PhotonPlayer(1, true);
 	public static bool connected { get; private set; }
 	public static Room room { get; private set; }
 	public static bool isMasterClient { get { return room != null && room.masterClient == player; } }
-	// No message comes from another client here, so pausing the queue holds nothing back.
+	// While false, the messages from the server wait (a level is being loaded).
 	public static bool isMessageQueueRunning { get; set; } = true;
 
 	public static bool ConnectUsingSettings(string gameVersion)
 	{
 		if (connected) {
 			Debug.Log("Warning: ConnectUsingSettings() failed. Can only connect while disconnected.");
+			return false;
+		}
+		if (serverAddress != null && !connectToServer()) {
+			SendMonoMessage("OnFailedToConnectToPhoton");
 			return false;
 		}
 		connected = true;
@@ -61,17 +77,23 @@ public static class PhotonNetwork
 	public static void Disconnect()
 	{
 		if (!connected) return;
-		if (room != null) leave();
+		if (link != null) closeLink();
+		else if (room != null) leave();
 		connected = false;
 		SendMonoMessage("OnDisconnectedFromPhoton");
 	}
 
 	public static bool CreateRoom(string roomName, bool isVisible, bool isOpen, int maxPlayers)
 	{
-		if (!connected || room != null || rooms.ContainsKey(roomName)) {
-			Debug.LogError("CreateRoom " + roomName + " failed: " + (!connected ? "not connected" : room != null ? "already in a room" : "the room exists"));
+		if (!connected || room != null || joining != null || (link == null && rooms.ContainsKey(roomName))) {
+			Debug.LogError("CreateRoom " + roomName + " failed: " + (!connected ? "not connected" : room != null || joining != null ? "already in a room" : "the room exists"));
 			SendMonoMessage("OnPhotonCreateRoomFailed");
 			return false;
+		}
+		if (link != null) {
+			joining = roomName;
+			link.send(w => { w.Write(1); w.Write(roomName); w.Write(isVisible); w.Write(isOpen); w.Write(maxPlayers); });
+			return true;
 		}
 		Room r = new Room(roomName, isOpen, maxPlayers);
 		rooms[roomName] = r;
@@ -83,11 +105,17 @@ public static class PhotonNetwork
 
 	public static bool JoinRoom(string roomName)
 	{
-		Room r;
-		if (!connected || room != null || !rooms.TryGetValue(roomName, out r) || !r.open || (r.maxPlayers > 0 && r.players.Count >= r.maxPlayers)) {
-			Debug.LogError("JoinRoom " + roomName + " failed: " + (!connected ? "not connected" : room != null ? "already in a room" : "no open room of that name with a free place"));
+		Room r = null;
+		if (!connected || room != null || joining != null
+			|| (link == null && (!rooms.TryGetValue(roomName, out r) || !r.open || (r.maxPlayers > 0 && r.players.Count >= r.maxPlayers)))) {
+			Debug.LogError("JoinRoom " + roomName + " failed: " + (!connected ? "not connected" : room != null || joining != null ? "already in a room" : "no open room of that name with a free place"));
 			SendMonoMessage("OnPhotonJoinRoomFailed");
 			return false;
+		}
+		if (link != null) {
+			joining = roomName;
+			link.send(w => { w.Write(2); w.Write(roomName); });
+			return true;
 		}
 		enter(r);
 		SendMonoMessage("OnJoinedRoom");
@@ -97,7 +125,10 @@ public static class PhotonNetwork
 	public static bool LeaveRoom()
 	{
 		if (room == null) return false;
-		leave();
+		if (link != null) {
+			link.send(w => w.Write(3));
+			room = null;
+		} else leave();
 		SendMonoMessage("OnLeftRoom");
 		return true;
 	}
@@ -122,17 +153,21 @@ public static class PhotonNetwork
 	public static void RemoveRPCs() { RemoveRPCs(player); }
 	public static void RemoveRPCs(PhotonPlayer targetPlayer)
 	{
-		if (room != null) room.buffer.RemoveAll(b => b.sender == targetPlayer);
+		if (room == null) return;
+		if (link != null) link.send(w => { w.Write(6); w.Write(targetPlayer == null ? 0 : targetPlayer.ID); });
+		else room.buffer.RemoveAll(b => b.sender == targetPlayer);
 	}
 	public static void RemoveRPCsInGroup(int group)
 	{
-		if (room != null) room.buffer.RemoveAll(b => b.group == group);
+		if (room == null) return;
+		if (link != null) link.send(w => { w.Write(7); w.Write(group); });
+		else room.buffer.RemoveAll(b => b.group == group);
 	}
 	// Removes what the player left in the room: the objects it instantiated (none are made through
 	// Photon here) and its buffered RPCs.
 	public static void DestroyPlayerObjects(PhotonPlayer targetPlayer) { RemoveRPCs(targetPlayer); }
 
-	// RPCs carry the level prefix; messages of another level are dropped on arrival.
+	// RPCs would carry the level prefix; the game only ever uses prefix 0.
 	public static void SetLevelPrefix(int prefix) { levelPrefix = prefix; }
 	public static void SetSendingEnabled(int group, bool enabled)
 	{
@@ -151,8 +186,10 @@ public static class PhotonNetwork
 			return;
 		}
 		if (blockedGroups.Contains(view.group)) return;
-		if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered)
-			room.buffer.Add(new BufferedRpc { sender = player, group = view.group, levelPrefix = levelPrefix, view = view, method = methodName, parameters = parameters });
+		if (link != null && !(target == PhotonTargets.MasterClient && isMasterClient))
+			sendRpc(view, methodName, target, parameters);
+		else if (target == PhotonTargets.AllBuffered || target == PhotonTargets.OthersBuffered)
+			room.buffer.Add(new BufferedRpc { sender = player, group = view.group, view = view, method = methodName, parameters = parameters });
 		if (target == PhotonTargets.All || target == PhotonTargets.AllBuffered || (target == PhotonTargets.MasterClient && isMasterClient))
 			execute(view, methodName, parameters);
 	}
@@ -180,10 +217,10 @@ public static class PhotonNetwork
 	}
 
 	// As PUN does: the callback goes once to each active object that has a MonoBehaviour.
-	static void SendMonoMessage(string methodName)
+	static void SendMonoMessage(string methodName, object parameter = null)
 	{
 		HashSet<GameObject> sent = new HashSet<GameObject>();
 		foreach (MonoBehaviour mb in Object.FindObjectsOfType(typeof(MonoBehaviour)))
-			if (sent.Add(mb.gameObject)) mb.gameObject.SendMessage(methodName, SendMessageOptions.DontRequireReceiver);
+			if (sent.Add(mb.gameObject)) mb.gameObject.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -21,7 +21,7 @@ namespace Photon
 public class PhotonView : MonoBehaviour
 {
 	public int group;
-	public Component observed;   // its OnPhotonSerializeView would be sent to the others in the room
+	public Component observed;   // the master sends its OnPhotonSerializeView data to the others in the room
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{

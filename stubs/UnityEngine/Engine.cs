@@ -275,10 +275,12 @@ namespace UnityEngine
 				// a web request is real: wait for it in real time rather than running frames
 				while (coroutines.Any(c => c.waitFor is WWW w && !w.isDone) && DateTime.UtcNow < giveUp) Thread.Sleep(5);
 				frame();
-				string now = string.Join("\n", GUI.widgets.Select(w => w + " " + w.at));
+				// (art may drift, as the credits' images do: an image counts by its name only)
+				string now = string.Join("\n", GUI.widgets.Select(w => w + (w.kind == "image" ? "" : " " + w.at)));
 				same = now == last ? same + 1 : 0;
 				last = now;
-				bool waiting = invokes.Count > 0 || coroutines.Any(c => c.waitFor is float) || pendingLevel != null;
+				bool waiting = invokes.Count > 0 || coroutines.Any(c => c.waitFor is float) || pendingLevel != null
+					|| behaviours.Any(b => runs(b) && !b.started);   // an object switched on in this frame starts in the next
 				if (same >= 10 && !waiting) break;
 			}
 		}
@@ -368,6 +370,8 @@ namespace UnityEngine
 		{
 			GameObject go = findAny(objectName);
 			if (go == null) return false;
+			// an object made of parts (a card) is hit on the first of its shown parts that has a collider (a card's face)
+			if (go.GetComponent<Collider>() == null) go = go.GetComponentInChildren<Collider>()?.gameObject ?? go;
 			GUIText gt = go.GetComponent<GUIText>();
 			if (gt != null) { Rect r = gt.GetScreenRect(); Input.mousePosition = new Vector3(r.x + r.width / 2, r.y + r.height / 2, 0); }
 			Input.clickMouse(0);

@@ -147,9 +147,9 @@ namespace UnityEngine
 		{
 			return record("toggle", text, style, value ? "on" : "off", rect) != null ? !value : value;
 		}
-		// Art is never drawn.
-		public static void DrawTexture(Rect position, Texture image) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
+		// Art is never drawn: a texture shows as an image widget with its name.
+		public static void DrawTexture(Rect position, Texture image) { if (image != null) record("image", image.name, null, null, position); }
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
 		{
 			push(clientRect, true);

@@ -191,7 +191,16 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		bool _enabled = true;
-		public bool enabled { get { return _enabled; } set { _enabled = value; } }
+		// Like Unity, switching a script of an awake, active object on or off sends it OnEnable / OnDisable.
+		public bool enabled
+		{
+			get { return _enabled; }
+			set {
+				if (_enabled == value) return;
+				_enabled = value;
+				if (this is MonoBehaviour mb && mb.awoken && !destroyed && gameObject.active) Engine.call(mb, value ? "OnEnable" : "OnDisable", null);
+			}
+		}
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -123,6 +123,25 @@ public class UserData
         saveUserProgress();
     }
 
+    // The result of the match that just ended: a won challenge is done (challenges are numbered from 1);
+    // a skirmish counts the match and the victory, and its enemy is no longer new on the map.
+    public static void saveMatchResult(bool won)
+    {
+        if (GameHelper.gameType == GameHelper.GameType.CHALLENGE && won)
+        {
+            userProgress.challenges[Table.challengeID - 1] = 1;
+        }
+        else if (GameHelper.gameType == GameHelper.GameType.SKIRMISH)
+        {
+            SkirmishProgress skirmish = userProgress.skirmishes[Table.skirmishID];
+            skirmish.matches++;
+            if (won) skirmish.timesBeated++;
+            skirmish.state = 1;
+        }
+        else return;
+        saveUserProgress();
+    }
+
     public static void loadUserProgress()
     {
         userProgress = new UserProgress();

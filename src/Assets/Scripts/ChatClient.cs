@@ -110,7 +110,7 @@ public class ChatClient : Photon.MonoBehaviour
                     int msgType = msg.ReadInt32();
                     if (msgType == 0)
                     {
-                        chatTextLines.Remove(chatTextLines[0]);
+                        if (chatTextLines.Count > 0 && chatTextLines[0].text == "Connecting...") chatTextLines.Remove(chatTextLines[0]);
                         users.Clear();
                         string userList = msg.ReadString();
                         XmlReader reader = new XmlReader(userList);
@@ -197,6 +197,7 @@ public class ChatClient : Photon.MonoBehaviour
                                 newMessage.text = challengedName + " declined your challenge";
                                 newMessage.type = 0;
                                 chatTextLines.Add(newMessage);
+                                PhotonNetwork.LeaveRoom();
                                 challengeSend = false;
                                 challengedID = 0;
                                 challengedName = string.Empty;
@@ -487,7 +488,7 @@ public class ChatClient : Photon.MonoBehaviour
 
     void CancelChallenge()
     {
-        PhotonNetwork.Disconnect();
+        PhotonNetwork.LeaveRoom();
         challengeSend = false;
         NetOutgoingMessage cancelmsg = s_client.CreateMessage();
         cancelmsg.Write(5);
@@ -625,6 +626,7 @@ public class ChatClient : Photon.MonoBehaviour
             UserData.otherPlayerAvatarTexture = defaultAvatar;
             UserData.otherPlayerAvatarTexture.wrapMode = TextureWrapMode.Repeat;
         }
+        StartCoroutine("getOpponentClassification");
     }
 
     IEnumerator loadOtherPlayerAvatar()

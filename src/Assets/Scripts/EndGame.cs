@@ -57,6 +57,7 @@ public class EndGame : MonoBehaviour {
             rotWheel.SetActiveRecursively(false);
         if (PhotonNetwork.room != null)
         {
+            networkmanagergame.endOfMatch();
             PhotonNetwork.LeaveRoom();
         }
         if (PhotonNetwork.connected)
@@ -481,6 +482,7 @@ public class EndGame : MonoBehaviour {
             else tiedGame = false;
             
             saveResultOnDeck();
+            UserData.saveMatchResult(firstPlayerWon && !tiedGame);
         }
     }
 

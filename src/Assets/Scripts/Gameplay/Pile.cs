@@ -36,8 +36,18 @@ public class Pile : MonoBehaviour, IEnumerable<Card>
         return cards[cards.Count - 1];
     }
 
+    // A card that comes to a pile is no longer what the player at this screen was selecting or targeting where it
+    // was (a unit destroyed as a target, a card discarded from the hand); the top cards are marked again on update
     public void Add(Card card)
     {
+        if (card.canBeTargeted)
+        {
+            card.setCanBeTargeted(false, true);
+        }
+        if (card.canBeSelected)
+        {
+            card.setCanBeSelected(false, true);
+        }
         cards.Add(card);
         enforceOrganize();
     }

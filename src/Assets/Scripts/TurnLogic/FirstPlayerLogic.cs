@@ -44,7 +44,7 @@ public class FirstPlayerLogic : SmartPlayer {
       }
 
       if (flagProceed) {
-        if (GameHelper.gameType == GameHelper.GameType.PRESET || GameHelper.gameType == GameHelper.GameType.SKIRMISH) {
+        if (GameHelper.gameType == GameHelper.GameType.PRESET) {
           this.initialActionsPerformed = true;
         }
         else if (this.hasToStartLocations) {

@@ -1,10 +1,15 @@
 using UnityEngine;
 
 // A player's "stop timer" (Space bar for the local first player, or a click on the button): while it is on, the
-// player's logic does not pass by itself when nothing can be done (PlayersAvatar runs the time bar instead).
-// It goes off once the player has had the initiative and lost it.
+// player's logic does not pass by itself when nothing can be done (PlayersAvatar runs the time bar instead, and
+// the player passes when it runs out). It goes off once the player acts or its time runs out (timerStopped), or
+// once the player has had the initiative and lost it.
+// The AI has no key to press: its timer runs whenever it holds the initiative in the other player's turn, so
+// that it answers (or passes when its time runs out) as a player would.
 public class StopTimerButton : MonoBehaviour
 {
+    public SmartPlayer player;
+
     private bool activated;
     private bool hadInitiative;
     private bool firstPlayer;
@@ -12,6 +17,10 @@ public class StopTimerButton : MonoBehaviour
     public bool getActivation(bool firstPlayer = false)
     {
         this.firstPlayer = firstPlayer;
+        if (player.timerStopped)
+        {
+            activated = false;
+        }
         TurnHelper.Turn own = firstPlayer ? TurnHelper.Turn.FIRSTPLAYERTURN : TurnHelper.Turn.SECONDPLAYERTURN;
         if (TurnHelper.initiative == own)
         {
@@ -21,6 +30,10 @@ public class StopTimerButton : MonoBehaviour
         {
             hadInitiative = false;
             activated = false;
+        }
+        if (!firstPlayer && GameHelper.usingAI)
+        {
+            return !player.timerStopped && TurnHelper.initiative == own && TurnHelper.turn != own;
         }
         return activated;
     }

@@ -52,9 +52,7 @@ public class LobbyMenu : MonoBehaviour
 
 		if (e.isKey){
 			if (e.rawType == EventType.KeyDown && e.keyCode == KeyCode.Escape && !displayingGameMenu && mayBeDisplayed) {			
-				displayingGameMenu = true;
-				MenuHelper.menuEnabled = false;
-				volumeSlider = this.audio.volume * 100;
+				Enable ();
 			}
 		}
 
