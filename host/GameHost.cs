@@ -98,6 +98,13 @@ public class GameHost
 		Settle();
 		return true;
 	}
+	/// <summary>Rests the mouse on a scene object (OnMouseOver each frame), e.g. a card to zoom in on with Z.</summary>
+	public bool Hover(string objectName)
+	{
+		if (!Engine.hover(objectName)) return false;
+		Settle();
+		return true;
+	}
 	/// <summary>Clicks a scene object by name (OnMouseUp, as Unity does for the collider under the mouse).</summary>
 	public bool Mouse(string objectName)
 	{
@@ -128,12 +135,13 @@ public class GameHost
 			case "hold": ok = Hold(rest); break;
 			case "release": ok = Release(rest); break;
 			case "mouse": ok = Mouse(rest); break;
+			case "hover": ok = Hover(rest); break;
 			case "wait": ok = float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out f); if (ok) Wait(f); break;
 			case "look":
 				foreach (string o in Objects()) output.WriteLine(o);
 				return !Quit;
 			default:
-				output.WriteLine("commands: click N|TEXT, type N TEXT, set N VALUE, key NAME, hold NAME, release NAME, mouse OBJECT, wait SECONDS, look, quit");
+				output.WriteLine("commands: click N|TEXT, type N TEXT, set N VALUE, key NAME, hold NAME, release NAME, mouse OBJECT, hover OBJECT, wait SECONDS, look, quit");
 				return true;
 		}
 		if (!ok) output.WriteLine("cannot " + line);

@@ -21,6 +21,8 @@ public abstract class Game : IDisposable
 		MenuHelper.menuDestination = MenuHelper.MenuDestination.MAIN_MENU;
 		GameHelper.gameType = GameHelper.GameType.NONE;
 		GameHelper.Reset();
+		EndGame.showingEndGameRewards = false;   // a match left at its results, and achievements left to pop up
+		((System.Collections.IList)typeof(AchievementsDisplay).GetField("achievementsToShow", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		host = new GameHost(dataPath: data, playerName: "Tester", webHost: "127.0.0.1:9");
 		host.LoadScene("Menu");
 	}

@@ -75,7 +75,7 @@ public class MatchTests : Game
 		mouse(card);
 		Assert.True(target.canBeTargeted);
 		mouse(target);
-		host.Wait(0.5f);
+		waitFor(() => yourInitiative, 5);   // once the AI has answered (or at once with Ctrl)
 	}
 	// a card brought into play at an area as a preset match does it (Table.LoadPresetMatch)
 	void putInPlay(SmartPlayer p, Unit unit, Location place)
@@ -298,7 +298,7 @@ public class MatchTests : Game
 		Assert.DoesNotContain(fly, unitsAt(air, you));
 
 		host.Key("tab");
-		host.Wait(0.5f);
+		waitFor(() => yourInitiative, 5);
 		Assert.Equal(0, you.stack.Count);
 		Assert.Contains(fly, unitsAt(air, you));
 		Assert.True(yourInitiative);
@@ -342,8 +342,7 @@ public class MatchTests : Game
 		mouse(center.unitsHerePlayer1[0]);
 		Assert.Equal(new[] { "GroundLeftFlank", "GroundRightFlank" }, names(marked(c => c.canBeTargeted)));
 		mouse(left);
-		host.Wait(0.5f);
-		Assert.Equal(1, unitsAt(left, you).Count);
+		waitFor(() => unitsAt(left, you).Count == 1, 5);
 
 		passTo(Phase.POOLPHASE);
 		Assert.Equal(sorted(names(you.hand)), sorted(names(marked(c => c.canBeSelected))));
@@ -351,38 +350,46 @@ public class MatchTests : Game
 		Assert.Empty(marked(c => c.canBeSelected && you.hand.Contains(c)));
 	}
 
-	// battle: the side with less force suffers the difference (a card discarded or a unit damaged), and the
-	// damaged units are destroyed when the battle ends
+	// battle: the side with less force suffers the difference (here it damages its unit), the damaged units are
+	// destroyed when the battle ends with their weapons, and a unit's "when destroyed" ability triggers
 	[Fact]
 	public void TheWeakerSideOfABattleSuffersTheDifferenceAndLosesItsDamagedUnits()
 	{
 		startTraining();
+		Card swarm = you.mainDeck.First(c => c.name == "LizardSwarm");
+		you.mainDeck.Remove(swarm);
+		you.hand.Add(swarm);
 		produce(4);
 		passTo(Phase.SUMMONPHASE);
-		Card guard = inHand(you, "KuotheGuard");
-		Location air = location("AirCenterFlank");
-		deploy(guard, air);
-		Unit offspring = (Unit)inHand(ai, "RaekarOffspring");
-		putInPlay(ai, offspring, air);
+		Location ground = location("GroundCenterFlank");
+		deploy(swarm, ground);
+		Card bow = inHand(you, "LongBow");
+		deploy(bow, swarm);
+		Assert.Contains(bow, swarm.attachments);
+		Unit caporal = (Unit)inHand(ai, "Caporal");
+		putInPlay(ai, caporal, ground);
 
 		passTo(Phase.COMBATPHASE);
-		Assert.Equal(new[] { air }, marked(c => c.canBeSelected));
-		mouse(air);
-		Assert.True(air.battleHere);
+		Assert.Equal(new[] { ground }, marked(c => c.canBeSelected));
+		mouse(ground);
+		Assert.True(ground.battleHere);
 		for (int i = 0; i < 40 && TurnHelper.combatStep != TurnHelper.CombatStep.LOSSSTEP; i++) respond();
-		Assert.Equal(2, air.forcePlayer1);
-		Assert.Equal(3, air.forcePlayer2);
-		Assert.Equal(1, air.getCasualties(true));
-		Assert.Equal(0, air.getCasualties(false));
-		Assert.True(guard.canBeTargeted);
-		mouse(guard);
-		Assert.True(((Unit)guard).damaged);
-		for (int i = 0; i < 40 && TurnHelper.combatStep != TurnHelper.CombatStep.NONE; i++) respond();
-		Assert.True(air.battledThisTurn);
-		Assert.False(air.battleHere);
-		Assert.Contains(guard, you.discardPile);
-		Assert.Contains(offspring, unitsAt(air, ai));
-		Assert.Empty(ai.discardPile);
+		Assert.Equal(2, ground.forcePlayer1);
+		Assert.Equal(4, ground.forcePlayer2);
+		Assert.Equal(2, ground.getCasualties(true));
+		Assert.Equal(0, ground.getCasualties(false));
+		Assert.True(swarm.canBeTargeted);
+		mouse(swarm);
+		Assert.True(((Unit)swarm).damaged);
+		for (int i = 0; i < 40 && !swarm.canBeTriggered && TurnHelper.combatStep != TurnHelper.CombatStep.NONE; i++) respond();
+		Assert.Contains(swarm, you.discardPile);
+		Assert.Contains(bow, you.discardPile);
+		Assert.True(swarm.canBeTriggered);
+		mouse(swarm);
+		waitFor(() => ai.discardPile.Count == 1 && TurnHelper.combatStep == TurnHelper.CombatStep.NONE, 5);
+		Assert.True(ground.battledThisTurn);
+		Assert.False(ground.battleHere);
+		Assert.Contains(caporal, unitsAt(ground, ai));
 	}
 
 	// the win check: four turns in a row without anything played are a tie

@@ -52,7 +52,6 @@ public class MultiplayerTests : IDisposable
 	// Lets this game (and the other one) run, in real time too, until the condition holds.
 	void until(Func<bool> condition, string what)
 	{
-		DateTime t0 = DateTime.UtcNow;
 		for (DateTime end = DateTime.UtcNow.AddSeconds(30); !condition(); Thread.Sleep(30)) {
 			Assert.True(DateTime.UtcNow < end, "waited for " + what + "\n" + string.Join("\n", host.Widgets) + (other == null ? "" : "\nother:\n" + other.tail()));
 			Engine.wait(0.1f);
@@ -61,7 +60,6 @@ public class MultiplayerTests : IDisposable
 				other.ack();
 			}
 		}
-		Console.Error.WriteLine("TIMING " + what + " " + (DateTime.UtcNow - t0).TotalSeconds);
 	}
 
 	[Fact]
@@ -92,7 +90,7 @@ public class MultiplayerTests : IDisposable
 
 		host.Type(host.Widgets.First(w => w.kind == "field").index, "hello Bob");
 		click("Send");
-		until(() => bobGot("1 Tester: hello Bob"), "the line at Bob's");
+		until(() => bobGot("1 Tester: hello Bob") && shows("Tester: hello Bob"), "the line at Bob's and here");
 
 		received.Clear();
 		click("Back");
@@ -205,6 +203,27 @@ public class MultiplayerTests : IDisposable
 		until(sameTurnAsMaster, "the same turn again");
 	}
 
+	[Fact]
+	public void MatchEndsForBothWithTheResults()
+	{
+		start();
+		other = new OtherGame("Bob", folder(), server);
+		click("Multiplayer");
+		other.send("click Multiplayer");
+		until(() => shows("Bob") && other.shows("\"Tester\" (BoldText)"), "both in the lobby");
+		click("Challenge");
+		until(() => other.shows("Tester challenges you!"), "the challenge");
+		other.send("click Accept");
+		until(() => table != null && table.activePlayer.hand.Count() == 8 && table.opponent.hand.Count() == 8, "the hands dealt");
+		Assert.True(PhotonNetwork.isMasterClient);
+
+		// the rules end the match here: Bob concedes (as when he leaves the room)
+		table.opponent.gameConceded = true;
+		until(() => shows("You Win!"), "the results here");
+		until(() => other.shows("Tester Wins!"), "the results at Bob's");
+		Assert.Null(PhotonNetwork.room);
+	}
+
 	string label(Card card)
 	{
 		string line = host.Objects().First(l => Regex.IsMatch(l, ", id " + card.cardID + "[ \\]]"));
@@ -219,6 +238,24 @@ public class MultiplayerTests : IDisposable
 		start();
 		until(() => shows("Season two begins"), "the news");
 		Assert.False(shows("Old news"));
+	}
+
+	[Fact]
+	public void FinishingATutorialPostsItsCompletion()
+	{
+		start();
+		click("Single Player");
+		host.Click(host.Widgets.Last(w => w.kind == "button" && w.style == "WindowButton" && w.index < host.Widgets.First(x => x.text == "TUTORIAL").index).index);
+		click("Basic tutorial");
+		until(() => shows("Welcome to Draconian Wars"), "the tutorial's first window");
+		// on to its last window, whose OK ends it
+		BasicTutorial tutorial = (BasicTutorial)UnityEngine.Object.FindObjectOfType(typeof(BasicTutorial));
+		tutorial.actualWindow = 21;
+		until(() => shows("OK") && !shows("Welcome to Draconian Wars"), "the last window");
+		click("OK");
+		until(() => server.web.records.Contains("tutorial done: " + UserData.userID + " Basic Tutorial"), "the record");
+		Assert.Equal("Menu", Application.loadedLevelName);
+		BasicTutorial.tutorialEnabled = false;
 	}
 
 	public void Dispose()
@@ -280,7 +317,7 @@ class OtherGame : IDisposable
 	public string all() { lock (output) return output.ToString(); }
 	public string since() { lock (output) return output.ToString(mark, output.Length - mark); }
 
-	public string tail() { lock (output) return output.ToString(0, Math.Min(3000, output.Length)); }
+	public string tail() { lock (output) return output.ToString(Math.Max(0, output.Length - 3000), Math.Min(3000, output.Length)); }
 
 	/// <summary>What the game printed so far is not looked at again.</summary>
 	public void skip() { lock (output) mark = output.Length; }

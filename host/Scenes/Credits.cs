@@ -9,6 +9,7 @@ public static partial class Scenes
 	static void buildCredits()
 	{
 		make("Main Camera", typeof(Camera), typeof(AudioListener));
+		make<AchievementsDisplay>("AchievementsDisplay");
 		CreditsScreen screen = make<CreditsScreen>("CreditsScreen", typeof(AudioSource));
 		screen.levelToLoad = "Menu";
 		screen.introImages = new List<Texture2D> { new Texture2D(), new Texture2D(), new Texture2D() };

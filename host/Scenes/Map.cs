@@ -18,6 +18,7 @@ public static partial class Scenes
 		LoadingScreen loading = make<LoadingScreen>("loadingscreen");
 		loading.rotatingwheel = GameObject.Find("/RotatingWheel");
 
+		make<AchievementsDisplay>("AchievementsDisplay");
 		SkirmishManager manager = make<SkirmishManager>("SkirmishManager", typeof(AudioSource));
 		manager.loadingScreen = loading;
 		manager.mapForeground = make("MapForeground", typeof(Renderer));

@@ -48,6 +48,7 @@ public static partial class Scenes
 		main.multiplayerMenu = multi;
 
 		make<SelectDeck>("SelectDeck", typeof(AudioSource));
+		make<AchievementsDisplay>("AchievementsDisplay");
 		ToCustomMatch training = make<ToCustomMatch>("Training", typeof(GUIText), typeof(AudioSource));
 		training.loadingscreen = loading;
 		training.guiText.text = "Training";

@@ -100,8 +100,10 @@ public static partial class Scenes
 		if (GameObject.Find("/loadingscreen") == null) make<LoadingScreen>("loadingscreen");
 
 		// (the tutorials, the Language and the end-of-match window "EndGameScript" are added here by their issues)
+		tutorials(table, playerGUI, mainCamera, pass);
 
 		Engine.describe = place;
+		endOfMatch(network, zoom);   // EndOfMatch.cs (after `place`, which it extends to the reward cards)
 	}
 
 	// A player's piles, hand, rows and spaces, laid on its side of the table (side -1: near the camera)

@@ -110,8 +110,8 @@ public class LoseEnergyAction : Action
                 player.hand.Remove(target);
                 if (player.firstPlayer)
                     target.front.zoomCard.Clear();
-                else
-                    target.front.zoomCard.clearOnClient();
+                else // (a hidden card's Front has not started: the zoom is found as Front.Start finds it)
+                    Camera.main.GetComponent<MainCamera>().zoomCard.clearOnClient();
             }
             player.temporalShowCard.AddAndRemove(target, player.discardPile, null, 1.0f);
             player.Wait(1.0f);

@@ -3,7 +3,8 @@
 // machine, on loopback; it knows nothing of the game's rules. Started by hand or by a test:
 //   dotnet run --project stubs/Server [-- --chat PORT --rooms PORT --web PORT --news FILE --ranks FILE]
 // Ports default to 14242 (chat), 5055 (rooms) and 8080 (web); 0 picks a free one. It prints where each
-// service listens and what the web scripts record, and runs until its standard input closes or `quit`.
+// service listens and what the web scripts record, and runs until `quit` on its standard input, or until it is
+// stopped (Ctrl+C) when its input is closed (started in the background).
 using System;
 using System.IO;
 
@@ -30,6 +31,7 @@ public static class Program
 		Console.WriteLine("web 127.0.0.1:" + server.webPort);
 		string line;
 		while ((line = Console.ReadLine()) != null && line.Trim() != "quit") { }
+		if (line == null) System.Threading.Thread.Sleep(System.Threading.Timeout.Infinite);
 		server.Stop();
 		return 0;
 	}

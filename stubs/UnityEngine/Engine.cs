@@ -234,6 +234,7 @@ namespace UnityEngine
 			MonoBehaviour[] live = behaviours.ToArray();
 			foreach (MonoBehaviour mb in live)
 				if (runs(mb) && !mb.started) { mb.started = true; call(mb, "Start", null); }
+			if (hovered != null && !hovered.destroyed && hovered.active) hovered.SendMessage("OnMouseOver", SendMessageOptions.DontRequireReceiver);
 			each(live, "FixedUpdate");
 			each(live, "Update");
 			foreach (Pending p in invokes.Where(p => p.at <= Time.time).ToArray()) {
@@ -365,13 +366,36 @@ namespace UnityEngine
 				?? sceneObjects().FirstOrDefault(o => o.name == name);
 		}
 
+		// an object made of parts (a card) is hit on the first of its shown parts that has a collider (a card's face)
+		static GameObject hit(string objectName)
+		{
+			GameObject go = findAny(objectName);
+			if (go != null && go.GetComponent<Collider>() == null) go = go.GetComponentInChildren<Collider>()?.gameObject ?? go;
+			return go;
+		}
+		static GameObject hovered;   // the object the mouse rests on (`hover`): it gets OnMouseOver each frame
+		static void leave()
+		{
+			if (hovered != null && !hovered.destroyed) hovered.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
+			hovered = null;
+		}
+		/// <summary>Host: the `hover OBJECT` command. The mouse rests on the object (OnMouseEnter, then OnMouseOver each frame) until it moves.</summary>
+		public static bool hover(string objectName)
+		{
+			GameObject go = hit(objectName);
+			if (go == null) return false;
+			leave();
+			hovered = go;
+			go.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver);
+			return true;
+		}
+
 		/// <summary>Host: the `mouse OBJECT` command. Moves the mouse onto the object, clicks it, and sends it OnMouseEnter/Over/Up/Exit.</summary>
 		public static bool mouse(string objectName)
 		{
-			GameObject go = findAny(objectName);
+			GameObject go = hit(objectName);
 			if (go == null) return false;
-			// an object made of parts (a card) is hit on the first of its shown parts that has a collider (a card's face)
-			if (go.GetComponent<Collider>() == null) go = go.GetComponentInChildren<Collider>()?.gameObject ?? go;
+			leave();
 			GUIText gt = go.GetComponent<GUIText>();
 			if (gt != null) { Rect r = gt.GetScreenRect(); Input.mousePosition = new Vector3(r.x + r.width / 2, r.y + r.height / 2, 0); }
 			Input.clickMouse(0);
@@ -397,7 +421,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in objects.ToArray()) destroy(go);
 			objects.Clear(); behaviours.Clear(); pendingDestroy.Clear(); invokes.Clear(); coroutines.Clear();
-			pendingLevel = null; deferredAwake = null; quit = false; loadedLevelName = "";
+			pendingLevel = null; deferredAwake = null; quit = false; loadedLevelName = ""; hovered = null;
 			Time.time = 0; Time.frameCount = 0;
 			Random.seed = 0;
 			Input.reset(); GUI.reset(); PlayerPrefs.reset(); Screen.reset();

@@ -63,7 +63,6 @@ namespace UnityEngine
 		/// <summary>The widgets of the last frame.</summary>
 		public static List<Widget> widgets = new List<Widget>();
 		internal static Rect lastRect;
-		static float layoutY;
 		// Host input for the next frame, by widget number.
 		internal static Dictionary<int, string> input = new Dictionary<int, string>(), nextInput = new Dictionary<int, string>();
 
@@ -76,7 +75,7 @@ namespace UnityEngine
 		internal static void resetState()
 		{
 			_skin = null; matrix = Matrix4x4.identity; color = new Color(1, 1, 1); depth = 0;
-			clips.Clear(); clip = new Clip { rect = new Rect(0, 0, Screen.width, Screen.height) }; layoutY = 0;
+			clips.Clear(); clip = new Clip { rect = new Rect(0, 0, Screen.width, Screen.height) };
 		}
 		internal static void endFrame() { widgets = recording; }
 		internal static void reset() { recording.Clear(); widgets = new List<Widget>(); input.Clear(); nextInput.Clear(); defaultSkin = new GUISkin(); resetState(); }
@@ -112,8 +111,8 @@ namespace UnityEngine
 				if (o.kind == "width") w = o.value;
 				if (o.kind == "height") h = o.value;
 			}
-			lastRect = new Rect(0, layoutY, w, h);
-			layoutY += h;
+			// no layout is computed: the last rect lies at the area's origin, seen whenever its area is
+			lastRect = new Rect(0, 0, w, h);
 			return null;
 		}
 		static string name(Texture t) { return t == null ? "" : t.name; }

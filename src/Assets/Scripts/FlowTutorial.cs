@@ -161,7 +161,7 @@ public class FlowTutorial : MonoBehaviour {
 	void Awake() {
 		if (tutorialEnabled) {
 			GameHelper.gameType = GameHelper.GameType.TUTORIAL;
-			table.textAssetName = "BasicTutorialPreset";
+			table.textAssetName = "FlowTutorialPreset";
 			MenuHelper.menuDestination = MenuHelper.MenuDestination.SINGLE_PLAYER_TUTORIAL;	
 			TurnHelper.reset();
 			GameHelper.Reset();
@@ -795,6 +795,7 @@ public class FlowTutorial : MonoBehaviour {
 		// Done with the current window
 		if (player.getTotalPoolToken() > 4) {
 			changeWindow();			
+			playerHalt = true;
 		}
 	}
 	

@@ -17,12 +17,15 @@ public class NetworkManagerGame : Photon.MonoBehaviour {
 	private Dictionary<string, string> placesSent = new Dictionary<string, string>();
 	// On the client: what came for a place not made yet (a card's zones are made when the card starts)
 	private Dictionary<string, string> placesWaiting = new Dictionary<string, string>();
+	// Whether this game joined the match as the client (when the master leaves, Photon makes it the master)
+	private bool client;
 
 	// Out of a room the other player (the AI) is loaded with the level; in a room he tells when he is.
 	// The match's messages go in group 1, which is not held back while the level loads (LevelLoader holds group 0).
 	void Awake() {
 		TurnHelper.otherPlayerReady = PhotonNetwork.room == null;
 		photonView.group = 1;
+		client = isNonMasterClientInRoom();
 	}
 
 	// Sent by LevelLoader once the level is loaded: the other player is told
@@ -58,7 +61,7 @@ public class NetworkManagerGame : Photon.MonoBehaviour {
 	// The other player has left: he concedes. The rules run on the master, where he is the opponent;
 	// a client left by the master wins at once. (Photon calls it too, with the player who left.)
 	public void OnPhotonPlayerDisconnected() {
-		if (isNonMasterClientInRoom()) {
+		if (client) {
 			if (!PlayerStats.gameOver) {
 				PlayerStats.playerWon(true);
 				PlayerStats.gameOver = true;

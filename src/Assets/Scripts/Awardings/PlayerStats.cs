@@ -50,7 +50,7 @@ public static class PlayerStats
     }
 
 	public static void playedDisrupt(bool firstPlayer){
-		discardPerformed = true;
+		disruptPerformed = true;
 		if (firstPlayer) { playedDisruptsPlayer1 += 1; } 
 		else { playedDisruptsPlayer2 += 1; }
 	}
@@ -135,6 +135,8 @@ public static class PlayerStats
 		discardPerformed = false;
 		turnsWithoutActivity = 0;
 		previousTurnWithoutActivity = false;
+		firstPlayerWon = false;
+		tiedGame = false;
         gameOver = false;
 	}
 

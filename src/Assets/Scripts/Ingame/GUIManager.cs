@@ -7,6 +7,7 @@ using System.Collections.Generic;
 public class GUIManager : MonoBehaviour
 {
     public List<Front> cardFronts = new List<Front>();
+    public GameObject endGameScript; // the end-of-match window (EndGame), brought in when the match is over
 
     private Table table;
     private TurnHelper turnHelper;
@@ -23,8 +24,10 @@ public class GUIManager : MonoBehaviour
 
     void Update()
     {
-        // A player whose logic is switched off (on a non-master client) does not run
-        if (table != null)
+        if (PlayerStats.gameOver && endGameScript != null && !endGameScript.active)
+            endGameScript.SetActiveRecursively(true);
+        // A player whose logic is switched off (on a non-master client) does not run, nor any once the match is over
+        if (table != null && (endGameScript == null || !endGameScript.active))
         {
             if (table.activePlayer.enabled)
                 table.activePlayer.PlayerUpdate();
@@ -41,7 +44,7 @@ public class GUIManager : MonoBehaviour
             table.drawGUI(e);
         if (turnHelper != null)
             turnHelper.drawGUI(e);
-        if (playerGUI != null)
+        if (playerGUI != null && (endGameScript == null || !endGameScript.active)) // its windows (window 0, as the results) close with the match
             playerGUI.drawGUI(e);
         if (zoomCard != null)
             zoomCard.drawGUI(e);

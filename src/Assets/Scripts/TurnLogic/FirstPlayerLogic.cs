@@ -44,7 +44,7 @@ public class FirstPlayerLogic : SmartPlayer {
       }
 
       if (flagProceed) {
-        if (GameHelper.gameType == GameHelper.GameType.PRESET) {
+        if (GameHelper.gameType == GameHelper.GameType.PRESET || GameHelper.gameType == GameHelper.GameType.TUTORIAL) {
           this.initialActionsPerformed = true;
         }
         else if (this.hasToStartLocations) {

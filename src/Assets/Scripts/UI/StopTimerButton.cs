@@ -4,7 +4,7 @@ using UnityEngine;
 // player's logic does not pass by itself when nothing can be done (PlayersAvatar runs the time bar instead, and
 // the player passes when it runs out). It goes off once the player acts or its time runs out (timerStopped), or
 // once the player has had the initiative and lost it.
-// The AI has no key to press: its timer runs whenever it holds the initiative in the other player's turn, so
+// The AI (or a tutorial's opponent) has no key to press: its timer runs whenever it holds the initiative in the other player's turn, so
 // that it answers (or passes when its time runs out) as a player would.
 public class StopTimerButton : MonoBehaviour
 {
@@ -31,7 +31,7 @@ public class StopTimerButton : MonoBehaviour
             hadInitiative = false;
             activated = false;
         }
-        if (!firstPlayer && GameHelper.usingAI)
+        if (!firstPlayer && (GameHelper.usingAI || GameHelper.gameType == GameHelper.GameType.TUTORIAL))
         {
             return !player.timerStopped && TurnHelper.initiative == own && TurnHelper.turn != own;
         }

@@ -64,6 +64,7 @@ public class ToCustomMatch : MonoBehaviour
         GameHelper.gameType = GameHelper.GameType.TRAINING;
         GameHelper.aiPlayer = GameHelper.AIType.NEGOTIATION;
         UserData.otherPlayerAvatarTexture = AIAvatar;
+        UserData.otherPlayerUserName = "Training Automaton";
         Application.LoadLevel("TableScene");
     }
 }

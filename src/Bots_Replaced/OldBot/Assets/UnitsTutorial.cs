@@ -303,13 +303,13 @@ public class UnitsTutorial : MonoBehaviour {
 				GUI.BeginGroup(new Rect(0, 0, 100, 100));
 				GUI.EndGroup();
 
-				unmarkCards("Musket");
+				unmarkCards("RustyBlunderbuss");
 
 				camera.desiredPosition = defaultCameraPosition;
 				camera.desiredRotation = defaultCameraRotation;
 
 				// Mudanca de estado
-				if(player.deployAction.source != null && player.deployAction.source.name == "Musket") {
+				if(player.deployAction.source != null && player.deployAction.source.name == "RustyBlunderbuss") {
 					changeWindow();
 				}
 			// Gear target
@@ -321,13 +321,13 @@ public class UnitsTutorial : MonoBehaviour {
 				GUI.BeginGroup(new Rect(0, 0, 100, 100));
 				GUI.EndGroup();
 
-				unmarkCards("Musket");
+				unmarkCards("RustyBlunderbuss");
 
 				camera.desiredPosition = defaultCameraPosition;
 				camera.desiredRotation = defaultCameraRotation;
 				
 				// Mudanca de estado
-				if(player.deployAction.target != null && player.deployAction.source.name == "Musket") {
+				if(player.deployAction.target != null && player.deployAction.source.name == "RustyBlunderbuss") {
 					changeWindow();
 				}
 			// Mover
