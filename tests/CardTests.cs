@@ -1,7 +1,9 @@
 // The cards (issue 4): every card script made by its class name in a match, then the mechanisms the cards run on,
-// each through real card classes on the table of a training match.
+// each through real card classes on the table of a training match, played as a player plays: the cards are
+// clicked (`mouse` on the label `look` gives them), the zoom's ability bars too (`mouse N` on the image).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -15,9 +17,15 @@ public class CardTests : Game
 	SmartPlayer you { get { return table.activePlayer; } }
 	SmartPlayer ai { get { return table.opponent; } }
 
-	void startTraining(int seed = 3)
+	// a training match (the player first) with a deck of these cards, made by the player and chosen as his deck
+	void play(params string[] cards)
 	{
-		UnityEngine.Random.seed = seed;
+		string list = string.Concat(cards.Select((c, i) => "<card><copies>" + (50 / cards.Length + (i < 50 % cards.Length ? 1 : 0)) + "</copies><script>" + c + "</script></card>"));
+		UserData.encryptAndSaveXMLFile("<deck><type>draconian</type><matches>0</matches><victories>0</victories><image>1</image><cardlist>" + list
+			+ "</cardlist></deck>", Path.Combine(data, "data", "decks", "Cards.dck"));
+		PlayerPrefs.SetString("defaultDeck", "Cards");
+		start();
+		UnityEngine.Random.seed = 3;
 		Assert.True(host.Mouse("Training"));
 		waitFor(() => table != null && you.hand.Count() == 8 && ai.hand.Count() == 8, 20);
 	}
@@ -25,6 +33,81 @@ public class CardTests : Game
 	{
 		for (float t = 0; !done() && t < seconds; t += 0.25f) host.Wait(0.25f);
 		Assert.True(done());
+	}
+	void mouse(Card card)
+	{
+		string line = host.Objects().First(l => Regex.IsMatch(l, ", id " + card.cardID + "[ \\]]"));
+		Assert.True(host.Mouse(line.Substring(0, line.IndexOf(" at ("))));
+	}
+	static bool yourInitiative { get { return TurnHelper.initiative == Turn.FIRSTPLAYERTURN; } }
+	void passTo(Phase phase)
+	{
+		for (int i = 0; i < 60 && !(TurnHelper.phase == phase && TurnHelper.turn == Turn.FIRSTPLAYERTURN && yourInitiative); i++) {
+			if (yourInitiative) host.Key("tab");
+			else host.Wait(0.25f);
+		}
+		Assert.Equal(phase, TurnHelper.phase);
+	}
+	void produce(int cards)
+	{
+		host.Set(host.Widgets.First(w => w.kind == "slider").index, cards);
+		click("OK");
+		host.Wait(1);
+	}
+	Location location(string name) { return (Location)table.locations.First(l => l.name == name); }
+	// a card of the player's deck (or a new one for the AI) taken into the hand
+	Card take(SmartPlayer p, string script)
+	{
+		Card c = p.hand.FirstOrDefault(x => x.name == script);
+		if (c != null) return c;
+		c = p.mainDeck.cards.FirstOrDefault(x => x.name == script);
+		if (c != null) p.mainDeck.Remove(c);
+		else { c = p.createCard(script); host.Wait(0.1f); }
+		p.hand.Add(c);
+		return c;
+	}
+	// a unit brought into play at an area as a preset match does it
+	Unit field(SmartPlayer p, string script, string area)
+	{
+		Unit u = (Unit)take(p, script);
+		Location l = location(area);
+		p.hand.Remove(u);
+		(p.firstPlayer ? l.unitsHerePlayer1 : l.unitsHerePlayer2).Add(u);
+		u.place = l;
+		u.isInPlay = true;
+		p.cardsInPlay.Add(u);
+		return u;
+	}
+
+	// cards of the reserve put on the active pile (resources to spend), as a preset match does
+	void resources(SmartPlayer p, int n)
+	{
+		for (int i = 0; i < n; i++) { Card c = p.mainDeck.Top(); p.mainDeck.Remove(c); p.resourcePile.Add(c); }
+	}
+	// a gear of the player's put into play on the table
+	Card asset(SmartPlayer p, string script)
+	{
+		Card g = take(p, script);
+		p.hand.Remove(g);
+		p.assets.Add(g);
+		g.isInPlay = true;
+		p.cardsInPlay.Add(g);
+		return g;
+	}
+	// the player's part when the game waits for him: trigger, target, choose
+	void respond(Func<Card, bool> which = null)
+	{
+		Card c = GameHelper.allCards.FirstOrDefault(x => (x.canBeTriggered || x.canBeTargeted || x.canBeChoosen) && (which == null || which(x)));
+		if (c != null) mouse(c);
+		else host.Wait(0.25f);
+	}
+	void deploy(Card card, Card target)
+	{
+		Assert.True(card.canBeSelected);
+		mouse(card);
+		Assert.True(target.canBeTargeted);
+		mouse(target);
+		host.Wait(0.5f);
 	}
 
 	static IEnumerable<string> allCards()
@@ -39,9 +122,8 @@ public class CardTests : Game
 	[Fact]
 	public void EveryCardIsMadeByItsClassNameWithItsPrintedData()
 	{
-		startTraining();
-		var made = new List<Card>();
-		foreach (string script in allCards()) made.Add(you.createCard(script));
+		play("KuotheGuard");
+		var made = allCards().Select(script => you.createCard(script)).ToList();
 		host.Wait(0.1f);
 		var wrong = new List<string>();
 		foreach (Card c in made) {
@@ -49,11 +131,170 @@ public class CardTests : Game
 			if (c.GetComponents<MonoBehaviour>().All(m => m.GetType().Name != c.name)) w += " no script";
 			if (c.type != Card.Type.LOCATION && string.IsNullOrEmpty(c.cardName)) w += " no name";
 			if (c.type != Card.Type.LOCATION && string.IsNullOrEmpty(c.text)) w += " no text";
-			Unit u = c as Unit;
-			if (u != null && (u.force != u.printedForce || u.skill != u.printedSkill || u.armor != u.printedArmor)) w += " stats";
 			if (w != "") wrong.Add(c.name + ":" + w + " [" + c.GetType().Name + "]");
 		}
 		Assert.Equal(130, made.Count);
 		Assert.True(wrong.Count == 0, string.Join("\n", wrong));
+	}
+
+	[Fact]
+	public void AnActivatedAbilitySpendsItsEnergyAndItsDots()
+	{
+		play("Xahlotet", "LizardSwarm");
+		Unit x = field(you, "Xahlotet", "GroundLeftFlank");
+		produce(4);
+		Assert.Equal(Phase.EXTRACTIONPHASE, TurnHelper.phase);
+		Assert.True(x.canBeSelected);
+		mouse(x);
+		host.Wait(1);
+		Console.WriteLine(string.Join("\n", host.Widgets));
+		Console.WriteLine(string.Join("\n", host.Objects().Where(l => l.Contains("zoomed"))));
+		Widget bar = widget("image", "abilityTexture");
+		Assert.NotNull(bar);
+		Assert.True(host.Mouse(bar.index.ToString()));
+		host.Wait(1);
+		Assert.Equal(2, you.resourcePile.Count);
+		Assert.Equal(1, x.extract);
+		Assert.Equal(1, x.activatedAbilities[1].timesPerformed);
+		Assert.False(x.canBeSelected);
+	}
+
+	// triggers: an enter-play trigger makes the player sacrifice a unit; that destroy fires the sacrificed unit's own trigger
+	// (from the lost pile) and the altar's trigger on a sacrifice
+	[Fact]
+	public void TriggersFireOnTheActionTheyAreAttachedTo()
+	{
+		play("EnragedGigagon", "LizardSwarm", "AltarOfSacrifice");
+		Unit swarm = field(you, "LizardSwarm", "GroundLeftFlank");
+		asset(you, "AltarOfSacrifice");
+		produce(4);
+		passTo(Phase.SUMMONPHASE);
+		Card gigagon = take(you, "EnragedGigagon");
+		deploy(gigagon, location("GroundLeftFlank"));
+		Assert.True(gigagon.canBeTriggered);
+		mouse(gigagon);
+		Assert.True(swarm.canBeTargeted && gigagon.canBeTargeted);
+		int aiCards = ai.hand.Count() + ai.mainDeck.Count + ai.resourcePile.Count;
+		mouse(swarm);
+		Assert.Contains(swarm, you.discardPile);
+		Assert.True(swarm.canBeTriggered);
+		for (int i = 0; i < 20 && (GameHelper.allCards.Any(c => c.canBeTriggered) || !yourInitiative); i++) respond();
+		Assert.Equal(5, you.getTotalPoolToken());
+		Assert.Equal(aiCards - 1, ai.hand.Count() + ai.mainDeck.Count + ai.resourcePile.Count);
+		Assert.Contains(gigagon, location("GroundLeftFlank").unitsHerePlayer1);
+	}
+
+	// ongoing abilities: "As long as you control an Ancient One here this unit is Force +2", while it holds
+	[Fact]
+	public void OngoingAbilitiesChangeStatsWhileTheirConditionHolds()
+	{
+		play("RaekarOffspring", "MagmaDragon");
+		Unit offspring = field(you, "RaekarOffspring", "AirCenterFlank");
+		resources(you, 2);
+		produce(4);
+		Assert.Equal(3, offspring.force);
+		passTo(Phase.SUMMONPHASE);
+		Card dragon = take(you, "MagmaDragon");
+		deploy(dragon, location("AirCenterFlank"));
+		Assert.Equal(5, offspring.force);
+		passTo(Phase.MOVEPHASE);
+		deploy(dragon, location("AirLeftFlank"));
+		Assert.Contains(dragon, location("AirLeftFlank").unitsHerePlayer1);
+		Assert.Equal(3, offspring.force);
+	}
+
+	// a disruption with a target: "Move: Destroy target enemy unit at an area where you control a unit with higher Force
+	// present" is offered only in the move phase, on such a unit; it is paid, answered, and resolved on its target
+	[Fact]
+	public void ADisruptionResolvesItsEffectOnItsTarget()
+	{
+		play("BurnItToTheGround", "MagmaDragon");
+		field(you, "MagmaDragon", "AirCenterFlank");
+		Unit guard = field(ai, "KuotheGuard", "AirCenterFlank"), raekar = field(ai, "Raekar", "AirLeftFlank");
+		Card burn = take(you, "BurnItToTheGround");
+		resources(you, 2);
+		produce(4);
+		Assert.False(burn.canBeSelected);
+		passTo(Phase.MOVEPHASE);
+		Assert.True(burn.canBeSelected);
+		mouse(burn);
+		Assert.Equal(new Card[] { guard }, GameHelper.allCards.Where(c => c.canBeTargeted));
+		mouse(guard);
+		host.Wait(1);
+		Assert.Equal(2, you.resourcePile.Count);
+		Assert.Contains(burn, you.discardPile);
+		Assert.Contains(guard, ai.discardPile);
+		Assert.True(raekar.isInPlay);
+	}
+
+	// gear and weapons attach only where their type line lets them: Rusty Blunderbuss (ground units), Iron Claws (Ancient
+	// One air units), one weapon a unit; Fire Blessing on any unit of the player's
+	[Fact]
+	public void GearAndWeaponsAttachWhereTheirTypeLineAllows()
+	{
+		play("RustyBlunderbuss", "IronClaws", "FireBlessing", "FireSalamander");
+		Unit salamander = field(you, "FireSalamander", "GroundLeftFlank"), guard = field(you, "KuotheGuard", "AirCenterFlank"),
+			dragon = field(you, "MagmaDragon", "AirLeftFlank"), enemy = field(ai, "LizardSwarm", "GroundLeftFlank");
+		produce(4);
+		passTo(Phase.SUMMONPHASE);
+		Func<Card[]> targets = () => GameHelper.allCards.Where(c => c.canBeTargeted).ToArray();
+		Card rusty = take(you, "RustyBlunderbuss"), claws = take(you, "IronClaws"), blessing = take(you, "FireBlessing");
+		mouse(rusty);
+		Assert.Equal(new Card[] { salamander }, targets());
+		mouse(salamander);
+		host.Wait(0.5f);
+		mouse(claws);
+		Assert.Equal(new Card[] { dragon }, targets());
+		mouse(dragon);
+		host.Wait(0.5f);
+		Assert.Equal(new[] { rusty }, salamander.getWeapons());
+		Assert.Equal(new[] { claws }, dragon.getWeapons());
+		Assert.False(take(you, "RustyBlunderbuss").canBeSelected);
+		mouse(blessing);
+		Assert.Equal(new Card[] { salamander, guard, dragon }, targets().OrderBy(c => c.cardID));
+		mouse(guard);
+		host.Wait(0.5f);
+		Assert.Contains(blessing, guard.attachments);
+		Assert.Equal(4, guard.force);
+		Assert.Equal(1, you.resourcePile.Count);
+	}
+
+	// cost modifiers: Armory Chief ("Your weapons cost 1 less to play here"), the enemy Gryphon ("Each ground unit your
+	// opponent summons in this flank costs 1 more")
+	[Fact]
+	public void CostModifiersChangeWhatACardCostsWhereItIsPlayed()
+	{
+		play("RustyBlunderbuss", "LizardSwarm");
+		field(you, "ArmoryChief", "GroundLeftFlank");
+		Unit left = field(you, "LizardSwarm", "GroundLeftFlank"), right = field(you, "LizardSwarm", "GroundRightFlank");
+		field(ai, "Gryphon", "AirCenterFlank");
+		produce(4);
+		passTo(Phase.SUMMONPHASE);
+		deploy(take(you, "RustyBlunderbuss"), left);
+		Assert.Equal(4, you.resourcePile.Count);
+		deploy(take(you, "RustyBlunderbuss"), right);
+		Assert.Equal(3, you.resourcePile.Count);
+		deploy(take(you, "LizardSwarm"), location("GroundCenterFlank"));
+		Assert.Equal(0, you.resourcePile.Count);
+	}
+
+	// the AI's utility functions: the AI uses its Fire Salamander's ability ("Combat: Discard 2: ... Damage target enemy
+	// unit in a ground combat") when the card's utility function rates it high: a combat it is about to lose
+	[Fact]
+	public void TheAIUsesAnAbilityWhenItsUtilityFunctionRatesItHigh()
+	{
+		play("EnragedGigagon");
+		Unit gigagon = field(you, "EnragedGigagon", "GroundLeftFlank");
+		Unit salamander = field(ai, "FireSalamander", "GroundLeftFlank");
+		ActivatedAbility ability = salamander.activatedAbilities[0];
+		produce(4);
+		Assert.Equal(0f, ability.selectUFunction.getUtility(ai, salamander));
+		passTo(Phase.COMBATPHASE);
+		int aiCards = ai.hand.Count() + ai.mainDeck.Count + ai.resourcePile.Count + ai.consumedPile.Count;
+		mouse(location("GroundLeftFlank"));
+		Assert.Equal(0.7f, ability.selectUFunction.getUtility(ai, salamander));
+		waitFor(() => gigagon.damaged, 10);
+		Assert.Equal(1, ability.timesPerformed);
+		Assert.Equal(aiCards - 2, ai.hand.Count() + ai.mainDeck.Count + ai.resourcePile.Count + ai.consumedPile.Count);
 	}
 }

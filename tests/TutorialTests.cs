@@ -1,6 +1,7 @@
 // The five tutorials (issue 6), each started from Single Player → Tutorial and played to its end through the
 // console, as a player types it: `until TEXT` waits (up to 30 s) for a window that says TEXT. The tutorials'
-// opponent answers only when his 10-second stop time runs out, so some steps wait for him. Then the rules the
+// opponent answers only when his 10-second stop time runs out, so some steps wait for him. The tests' web host
+// refuses the completion POST (saveTutorialDone.php): each tutorial still ends at the menu. Then the rules the
 // tutorials rest on: the language texts they read, and the progress the menu shows.
 using System;
 using System.IO;
@@ -125,7 +126,9 @@ public class TutorialTests : Game
 	{
 		start("Extract & Combat tutorial");
 		SmartPlayer opponent = table.opponent;
-		play("click OK", "mouse GroundLeftFlank", "until Discarding", "click OK", "until Extract bonus", "mouse GroundRightFlank", "until Combat");
+		play("click OK", "until Extraction", "wait 2");
+		Assert.True(shows("Extraction"));   // the window waits for the player's extraction
+		play("mouse GroundLeftFlank", "until Discarding", "click OK", "until Extract bonus", "mouse GroundRightFlank", "until Combat");
 		Assert.Equal(4, opponent.discardPile.Count);   // 1, then 1 + Extract 2
 		play("click OK", "mouse GroundCenterFlank", "until The combat", "click OK", "key tab", "until Combat fate", "click OK",
 			"until Both players have revealed their fate.", "click OK", "until Absorbing fate", "mouse FireSalamander", "until Now your opponent absorbs your combat fate.", "click OK",
@@ -143,7 +146,9 @@ public class TutorialTests : Game
 	public void Advanced_initiative_stack_and_triggers()
 	{
 		start("Advanced tutorial");
-		play("click OK", "click OK", "mouse MercenaryCrew", "mouse GroundCenterFlank", "until The stack", "click OK", "click OK",
+		play("click OK", "click OK", "wait 2");
+		Assert.Equal(0, Stack.actionsStacked);   // nothing happens until the player plays the marked card
+		play("mouse MercenaryCrew", "mouse GroundCenterFlank", "until The stack", "click OK", "click OK",
 			"until Hold the left Ctrl key and click a disrupt in your hand to play it.", "hold left ctrl", "mouse ReconnaissanceFlight",
 			"release left ctrl", "until There are three cards on the stack now.");
 		Assert.Equal(new[] { "MercenaryCrew", "CombatStress", "ReconnaissanceFlight" }, table.activePlayer.stack.actions.Select(a => a.source.name));

@@ -104,6 +104,7 @@ public static partial class Scenes
 
 		Engine.describe = place;
 		endOfMatch(network, zoom);   // EndOfMatch.cs (after `place`, which it extends to the reward cards)
+		cardTexts();   // Cards.cs: the zoomed card's printed texts in `look`
 	}
 
 	// A player's piles, hand, rows and spaces, laid on its side of the table (side -1: near the camera)

@@ -689,6 +689,7 @@ public class SecondPlayerLogic : SmartPlayer
                             unsetTargeteableCards();
 
                             List<Card> allCards = getAllCards();
+                            allCards.AddRange(discardPile.cards); // a destroyed unit triggers from the lost pile
 
                             try
                             {

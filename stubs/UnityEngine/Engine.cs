@@ -390,9 +390,12 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>Host: the `mouse OBJECT` command. Moves the mouse onto the object, clicks it, and sends it OnMouseEnter/Over/Up/Exit.</summary>
+		/// <summary>Host: the `mouse OBJECT` command. Moves the mouse onto the object, clicks it, and sends it OnMouseEnter/Over/Up/Exit (or `mouse N`: clicks on widget N).</summary>
 		public static bool mouse(string objectName)
 		{
+			// a widget by its number (an image drawn with GUI.DrawTexture, e.g. an ability bar of the zoomed card): the mouse moves onto it and clicks
+			Widget w = int.TryParse(objectName, out int n) ? GUI.widgets.FirstOrDefault(x => x.index == n) : null;
+			if (w != null) { leave(); Input.mousePosition = new Vector3(w.at.x + w.at.width / 2, Screen.height - (w.at.y + w.at.height / 2), 0); Input.clickMouse(0); frame(); return true; }
 			GameObject go = hit(objectName);
 			if (go == null) return false;
 			leave();

@@ -75,7 +75,7 @@ public class Gryphon : MonoBehaviour
 
             public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking)
             {
-                if (target != null && target.type == Card.Type.UNIT && target.subType == Card.SubType.GROUND)
+                if (target != null && source.type == Card.Type.UNIT && source.subType == Card.SubType.GROUND)
                 {
                     Unit unit = (Unit)creator;
                     Air air = (Air)unit.place;

@@ -4,8 +4,8 @@ using UnityEngine;
 // player's logic does not pass by itself when nothing can be done (PlayersAvatar runs the time bar instead, and
 // the player passes when it runs out). It goes off once the player acts or its time runs out (timerStopped), or
 // once the player has had the initiative and lost it.
-// The AI (or a tutorial's opponent) has no key to press: its timer runs whenever it holds the initiative in the other player's turn, so
-// that it answers (or passes when its time runs out) as a player would.
+// The AI, or a tutorial's opponent, has no key to press: its timer runs whenever it holds the initiative in the
+// other player's turn, so that it answers (or passes when its time runs out) as a player would.
 public class StopTimerButton : MonoBehaviour
 {
     public SmartPlayer player;

@@ -81,7 +81,7 @@ public class ArmoryChief : MonoBehaviour {
 				if(source != null && source.type == Card.Type.WEAPON && target != null && target.type == Card.Type.UNIT){
 					Unit u = (Unit)target;
 					if(u.place == ((GroundUnit)creator).place)
-						action.resourceCostModifier--;
+						source.costModifier--;
 				}
 				return true;
 			}
