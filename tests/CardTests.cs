@@ -56,9 +56,9 @@ public class CardTests : Game
 	}
 	Location location(string name) { return (Location)table.locations.First(l => l.name == name); }
 	// a card of the player's deck (or a new one for the AI) taken into the hand
-	Card take(SmartPlayer p, string script)
+	Card take(SmartPlayer p, string script, Card other = null)
 	{
-		Card c = p.hand.FirstOrDefault(x => x.name == script);
+		Card c = p.hand.FirstOrDefault(x => x.name == script && x != other);
 		if (c != null) return c;
 		c = p.mainDeck.cards.FirstOrDefault(x => x.name == script);
 		if (c != null) p.mainDeck.Remove(c);
@@ -95,9 +95,9 @@ public class CardTests : Game
 		return g;
 	}
 	// the player's part when the game waits for him: trigger, target, choose
-	void respond(Func<Card, bool> which = null)
+	void respond()
 	{
-		Card c = GameHelper.allCards.FirstOrDefault(x => (x.canBeTriggered || x.canBeTargeted || x.canBeChoosen) && (which == null || which(x)));
+		Card c = GameHelper.allCards.FirstOrDefault(x => x.canBeTriggered || x.canBeTargeted || x.canBeChoosen);
 		if (c != null) mouse(c);
 		else host.Wait(0.25f);
 	}
@@ -119,6 +119,7 @@ public class CardTests : Game
 			foreach (string side in new[] { "Left", "Center", "Right" }) yield return flank + side + "Flank";
 	}
 
+	// every card of the game (the rewards list holds them all, then the six areas) made by its class name, as a deck loads it
 	[Fact]
 	public void EveryCardIsMadeByItsClassNameWithItsPrintedData()
 	{
@@ -131,12 +132,24 @@ public class CardTests : Game
 			if (c.GetComponents<MonoBehaviour>().All(m => m.GetType().Name != c.name)) w += " no script";
 			if (c.type != Card.Type.LOCATION && string.IsNullOrEmpty(c.cardName)) w += " no name";
 			if (c.type != Card.Type.LOCATION && string.IsNullOrEmpty(c.text)) w += " no text";
+			if (c.type != Card.Type.LOCATION && c.fateNumber <= 0) w += " no fate";
+			if (c is Unit && ((Unit)c).printedArmor <= 0) w += " no stats";
+			if (c.GetComponent<TypeAuxCard>().type != c.type || c.GetComponent<TypeAuxCard>().subType != c.subType) w += " routed as another type";
 			if (w != "") wrong.Add(c.name + ":" + w + " [" + c.GetType().Name + "]");
 		}
 		Assert.Equal(130, made.Count);
 		Assert.True(wrong.Count == 0, string.Join("\n", wrong));
+
+		// the zoom (the mouse on a card of the hand, then Z) shows the texts printed on the card
+		Card card = you.hand[0];
+		string line = host.Objects().First(l => Regex.IsMatch(l, ", id " + card.cardID + "[ \\]]"));
+		Assert.True(host.Hover(line.Substring(0, line.IndexOf(" at ("))));
+		host.Key("z");
+		Assert.Contains(host.Objects(), l => l.Contains("zoomed: \"" + card.cardName + " |") && l.Contains(card.text.Replace("\n", " ")));
 	}
 
+	// activated abilities: a click on the unit zooms it with the bar of its ability ("Extraction: Spend 2 £ This unit gains
+	// Extract 1 until end of turn"), a click on the bar pays and resolves it, once a turn (its dot)
 	[Fact]
 	public void AnActivatedAbilitySpendsItsEnergyAndItsDots()
 	{
@@ -147,8 +160,7 @@ public class CardTests : Game
 		Assert.True(x.canBeSelected);
 		mouse(x);
 		host.Wait(1);
-		Console.WriteLine(string.Join("\n", host.Widgets));
-		Console.WriteLine(string.Join("\n", host.Objects().Where(l => l.Contains("zoomed"))));
+		Assert.Contains(host.Objects(), l => l.Contains("zoomed: \"Xahlotet |") && l.Contains("Extraction: Spend 2 £ This unit gains Extract 1"));
 		Widget bar = widget("image", "abilityTexture");
 		Assert.NotNull(bar);
 		Assert.True(host.Mouse(bar.index.ToString()));
@@ -232,13 +244,15 @@ public class CardTests : Game
 	[Fact]
 	public void GearAndWeaponsAttachWhereTheirTypeLineAllows()
 	{
-		play("RustyBlunderbuss", "IronClaws", "FireBlessing", "FireSalamander");
+		play("RustyBlunderbuss", "IronClaws", "FireBlessing", "GliderWorkshop", "FireSalamander");
 		Unit salamander = field(you, "FireSalamander", "GroundLeftFlank"), guard = field(you, "KuotheGuard", "AirCenterFlank"),
-			dragon = field(you, "MagmaDragon", "AirLeftFlank"), enemy = field(ai, "LizardSwarm", "GroundLeftFlank");
+			dragon = field(you, "MagmaDragon", "AirLeftFlank");
+		field(ai, "LizardSwarm", "GroundLeftFlank");
+		resources(you, 1);
 		produce(4);
 		passTo(Phase.SUMMONPHASE);
 		Func<Card[]> targets = () => GameHelper.allCards.Where(c => c.canBeTargeted).ToArray();
-		Card rusty = take(you, "RustyBlunderbuss"), claws = take(you, "IronClaws"), blessing = take(you, "FireBlessing");
+		Card rusty = take(you, "RustyBlunderbuss"), claws = take(you, "IronClaws"), blessing = take(you, "FireBlessing"), workshop = take(you, "GliderWorkshop");
 		mouse(rusty);
 		Assert.Equal(new Card[] { salamander }, targets());
 		mouse(salamander);
@@ -256,45 +270,64 @@ public class CardTests : Game
 		host.Wait(0.5f);
 		Assert.Contains(blessing, guard.attachments);
 		Assert.Equal(4, guard.force);
-		Assert.Equal(1, you.resourcePile.Count);
+		// Glider Workshop goes on an air area
+		mouse(workshop);
+		Assert.Equal(new[] { "AirCenterFlank", "AirRightFlank", "AirLeftFlank" }, targets().Select(c => c.name));
+		mouse(location("AirLeftFlank"));
+		host.Wait(0.5f);
+		Assert.Contains(host.Objects(), l => l.StartsWith("GliderWorkshop at") && l.Contains("[you on AirLeftFlank, id " + workshop.cardID));
+		Assert.Equal(0, you.resourcePile.Count);
 	}
 
 	// cost modifiers: Armory Chief ("Your weapons cost 1 less to play here"), the enemy Gryphon ("Each ground unit your
-	// opponent summons in this flank costs 1 more")
+	// opponent summons in this flank costs 1 more"), Kuothe's own cost
 	[Fact]
 	public void CostModifiersChangeWhatACardCostsWhereItIsPlayed()
 	{
-		play("RustyBlunderbuss", "LizardSwarm");
+		play("RustyBlunderbuss", "LizardSwarm", "Kuothe");
 		field(you, "ArmoryChief", "GroundLeftFlank");
 		Unit left = field(you, "LizardSwarm", "GroundLeftFlank"), right = field(you, "LizardSwarm", "GroundRightFlank");
 		field(ai, "Gryphon", "AirCenterFlank");
+		Card rusty = take(you, "RustyBlunderbuss"), rusty2 = take(you, "RustyBlunderbuss", rusty), swarm = take(you, "LizardSwarm"), kuothe = take(you, "Kuothe");
+		resources(you, 7);
 		produce(4);
 		passTo(Phase.SUMMONPHASE);
-		deploy(take(you, "RustyBlunderbuss"), left);
-		Assert.Equal(4, you.resourcePile.Count);
-		deploy(take(you, "RustyBlunderbuss"), right);
-		Assert.Equal(3, you.resourcePile.Count);
-		deploy(take(you, "LizardSwarm"), location("GroundCenterFlank"));
+		deploy(rusty, left);
+		Assert.Equal(11, you.resourcePile.Count);
+		deploy(rusty2, right);
+		Assert.Equal(10, you.resourcePile.Count);
+		deploy(swarm, location("GroundCenterFlank"));
+		Assert.Equal(7, you.resourcePile.Count);
+		// Kuothe (9): "for each unit you control in this flank's ground area reduce this unit's cost by 1": 7 on the left
+		mouse(kuothe);
+		Assert.Equal(new Card[] { location("AirLeftFlank") }, GameHelper.allCards.Where(c => c.canBeTargeted));
+		mouse(location("AirLeftFlank"));
+		host.Wait(0.5f);
+		Assert.True(kuothe.isInPlay);
 		Assert.Equal(0, you.resourcePile.Count);
 	}
 
 	// the AI's utility functions: the AI uses its Fire Salamander's ability ("Combat: Discard 2: ... Damage target enemy
-	// unit in a ground combat") when the card's utility function rates it high: a combat it is about to lose
+	// unit in a ground combat") only when the card's utility function rates it high: in a combat it is about to lose
 	[Fact]
 	public void TheAIUsesAnAbilityWhenItsUtilityFunctionRatesItHigh()
 	{
-		play("EnragedGigagon");
+		play("EnragedGigagon", "LizardSwarm");
 		Unit gigagon = field(you, "EnragedGigagon", "GroundLeftFlank");
-		Unit salamander = field(ai, "FireSalamander", "GroundLeftFlank");
-		ActivatedAbility ability = salamander.activatedAbilities[0];
+		field(you, "LizardSwarm", "GroundRightFlank");
+		Unit losing = field(ai, "FireSalamander", "GroundLeftFlank"), winning = field(ai, "FireSalamander", "GroundRightFlank");
+		field(ai, "EnragedGigagon", "GroundRightFlank");
 		produce(4);
-		Assert.Equal(0f, ability.selectUFunction.getUtility(ai, salamander));
+		passTo(Phase.COMBATPHASE);
+		mouse(location("GroundRightFlank"));
+		for (int i = 0; i < 40 && TurnHelper.combatStep != TurnHelper.CombatStep.NONE; i++) respond();
+		Assert.Equal(0, winning.activatedAbilities[0].timesPerformed);
+
 		passTo(Phase.COMBATPHASE);
 		int aiCards = ai.hand.Count() + ai.mainDeck.Count + ai.resourcePile.Count + ai.consumedPile.Count;
 		mouse(location("GroundLeftFlank"));
-		Assert.Equal(0.7f, ability.selectUFunction.getUtility(ai, salamander));
 		waitFor(() => gigagon.damaged, 10);
-		Assert.Equal(1, ability.timesPerformed);
+		Assert.Equal(1, losing.activatedAbilities[0].timesPerformed);
 		Assert.Equal(aiCards - 2, ai.hand.Count() + ai.mainDeck.Count + ai.resourcePile.Count + ai.consumedPile.Count);
 	}
 }

@@ -79,7 +79,7 @@ public class GliderWorkshop : MonoBehaviour
             {
                 DestroyAction destroyAction = (DestroyAction)action2.triggeringAction;
                 player.discardPile.Remove(destroyAction.source);
-                player.mainDeck.Add(destroyAction.source);
+                player.consumedPile.Add(destroyAction.source);
 
                 return true;
             }

@@ -93,7 +93,7 @@ public class JargenTheEagleEye : MonoBehaviour {
 				{
 					source.costModifier -= 2;
 				}
-				else if(target == null)
+				else if(source.type == Card.Type.WEAPON && target == null)
 				{
 					Unit unit = (Unit)creator;
 					if(unit.getWeapons().Count <= 0)

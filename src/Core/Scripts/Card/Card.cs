@@ -2252,7 +2252,7 @@ public class Card : MonoBehaviour {
         YOUNGONE, GIGAGON, PISTOL, RANGED, GLIDER, FACTORY, SPELL, MELEE, BOW, SWORD,
         SHADOW, ENCHANTMENT, ZEPPELIN, AUTOMATON, ELECTRIC, WARRIOR, GUNNER, MERCENARY,
         EAGLE, NATIVE, WEATHER, FARMER, PIRATE, NONE, GODLESS, FORCHARTI, CLAW, TOOL, MAGE, SEER,
-        ASSASSIN, VILLAIN, DRACONIAN, scout, automaton, glider, zeppelin, electric
+        ASSASSIN, VILLAIN, scout, automaton, glider, zeppelin, electric
     }
 
     public enum Rarity : byte {

@@ -60,7 +60,7 @@ public class FireSalamander : MonoBehaviour {
 
     class ActivatedPerforming : Effect {
         public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking) {
-            if (TurnHelper.phase == TurnHelper.Phase.COMBATPHASE && TurnHelper.combatStep == TurnHelper.CombatStep.NONE) {
+            if (TurnHelper.phase == TurnHelper.Phase.COMBATPHASE && TurnHelper.combatStep == TurnHelper.CombatStep.PLAYINTERRUPTSSTEP1) {
                 GroundUnit unit = (GroundUnit)source;
                 return unit.place != null && unit.place == GameHelper.combatLocation;
             } else return false;

@@ -92,7 +92,7 @@ public class ArmoryChief : MonoBehaviour {
 		public override bool resolve (SmartPlayer player, Card source, Card target, Action action, bool checking)
 		{	
 			Unit u = (Unit)source;
-			if(u.place == GameHelper.combatLocation)
+			if(u.place != null && u.place == GameHelper.combatLocation) // (not aboard, out of combat)
 			{
 				if(player.firstPlayer)
 				{

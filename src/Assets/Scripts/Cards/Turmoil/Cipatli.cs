@@ -83,7 +83,7 @@ public class Cipatli : MonoBehaviour
 		{	
 			GroundUnit unit = (GroundUnit)source;
 			
-			if (TurnHelper.phase == TurnHelper.Phase.COMBATPHASE && unit.place.battleHere)
+			if (TurnHelper.phase == TurnHelper.Phase.COMBATPHASE && unit.place != null && unit.place.battleHere)
 			{
 				foreach (Card card in player.opponent.cardsInPlay)
 				{

@@ -7,6 +7,8 @@ public class ActivateAbilityAction : Action {
 
 	public ActivateAbilityAction(SmartPlayer pl): base(pl) {
 		name = "ActivateAbilityAction";
+		if(pl.activateAbilityAction != null) // made anew for each ability checked: the triggers attached to the player's abilities carry over
+			triggeredAbilities = pl.activateAbilityAction.triggeredAbilities;
 
 		addDefaultCost(new DefaultCost());
 		addDefaultPerformingCondition(new DefaultPerformingCondition());

@@ -122,7 +122,7 @@ public class BoltThrower : MonoBehaviour {
 
             Unit unit = (Unit)source;
             Location location = unit.place;
-            if (TurnHelper.combatStep == TurnHelper.CombatStep.NONE) {
+            if (TurnHelper.combatStep == TurnHelper.CombatStep.PLAYINTERRUPTSSTEP1) {
 
                 bool weakunit = false;
                 int totalSkill = 0;

@@ -58,7 +58,7 @@ public class Kuothe: MonoBehaviour {
         public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking) {
 
             if (target != null) {
-                if (target.type == Card.Type.UNIT && target.subType == Card.SubType.AIR) {
+                if (target.type == Card.Type.LOCATION && target.subType == Card.SubType.AIR) {
                     Air air = (Air) target; 
                     source.costModifier += -(air.getGroundLocationInThisFlank().getUnitsPlayer(player.firstPlayer).Count);
                 }            

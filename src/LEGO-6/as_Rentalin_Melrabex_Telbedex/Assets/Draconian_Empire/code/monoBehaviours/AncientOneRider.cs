@@ -89,7 +89,7 @@ public class AncientOneRider : MonoBehaviour {
 			
 			Card atarget = tAction.triggeringAction.target;
 			
-			if(atarget.type == Card.Type.UNIT && atarget.subType == Card.SubType.AIR && atarget.labels.Contains(Card.Label.DRACONIAN)){ //if unit was summoned
+			if(atarget.type == Card.Type.UNIT && atarget.subType == Card.SubType.AIR && atarget.labels.Contains(Card.Label.ANCIENTONE)){ //if unit was summoned
 				return true;
 			}
 			return false;
