@@ -52,13 +52,14 @@ public class MultiplayerTests : IDisposable
 	// Lets this game (and the other one) run, in real time too, until the condition holds.
 	void until(Func<bool> condition, string what)
 	{
-		for (DateTime end = DateTime.UtcNow.AddSeconds(30); !condition(); Thread.Sleep(30)) {
+		// the condition is looked at only after a pause, never right after the other game was sent a wait
+		for (DateTime end = DateTime.UtcNow.AddSeconds(30); !condition(); Engine.wait(0.1f)) {
 			Assert.True(DateTime.UtcNow < end, "waited for " + what + "\n" + string.Join("\n", host.Widgets) + (other == null ? "" : "\nother:\n" + other.tail()));
-			Engine.wait(0.1f);
 			if (other != null && other.idle) {
 				other.send("wait 0.1");
 				other.ack();
 			}
+			Thread.Sleep(30);
 		}
 	}
 
