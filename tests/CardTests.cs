@@ -13,9 +13,6 @@ using Phase = TurnHelper.Phase;
 
 public class CardTests : Game
 {
-	Table table { get { return (Table)UnityEngine.Object.FindObjectOfType(typeof(Table)); } }
-	SmartPlayer you { get { return table.activePlayer; } }
-	SmartPlayer ai { get { return table.opponent; } }
 
 	// a training match (the player first) with a deck of these cards, made by the player and chosen as his deck
 	void play(params string[] cards)
@@ -29,32 +26,6 @@ public class CardTests : Game
 		Assert.True(host.Mouse("Training"));
 		waitFor(() => table != null && you.hand.Count() == 8 && ai.hand.Count() == 8, 20);
 	}
-	void waitFor(Func<bool> done, float seconds)
-	{
-		for (float t = 0; !done() && t < seconds; t += 0.25f) host.Wait(0.25f);
-		Assert.True(done());
-	}
-	void mouse(Card card)
-	{
-		string line = host.Objects().First(l => Regex.IsMatch(l, ", id " + card.cardID + "[ \\]]"));
-		Assert.True(host.Mouse(line.Substring(0, line.IndexOf(" at ("))));
-	}
-	static bool yourInitiative { get { return TurnHelper.initiative == Turn.FIRSTPLAYERTURN; } }
-	void passTo(Phase phase)
-	{
-		for (int i = 0; i < 60 && !(TurnHelper.phase == phase && TurnHelper.turn == Turn.FIRSTPLAYERTURN && yourInitiative); i++) {
-			if (yourInitiative) host.Key("tab");
-			else host.Wait(0.25f);
-		}
-		Assert.Equal(phase, TurnHelper.phase);
-	}
-	void produce(int cards)
-	{
-		host.Set(host.Widgets.First(w => w.kind == "slider").index, cards);
-		click("OK");
-		host.Wait(1);
-	}
-	Location location(string name) { return (Location)table.locations.First(l => l.name == name); }
 	// a card of the player's deck (or a new one for the AI) taken into the hand
 	Card take(SmartPlayer p, string script, Card other = null)
 	{
@@ -94,11 +65,12 @@ public class CardTests : Game
 		p.cardsInPlay.Add(g);
 		return g;
 	}
-	// the player's part when the game waits for him: trigger, target, choose
+	// the player's part when the game waits for him: trigger, target, choose, else pass
 	void respond()
 	{
 		Card c = GameHelper.allCards.FirstOrDefault(x => x.canBeTriggered || x.canBeTargeted || x.canBeChoosen);
 		if (c != null) mouse(c);
+		else if (yourInitiative) host.Key("tab");
 		else host.Wait(0.25f);
 	}
 	void deploy(Card card, Card target)
@@ -239,6 +211,41 @@ public class CardTests : Game
 		Assert.True(raekar.isInPlay);
 	}
 
+	// a disruption on an area: "If you control three or more Ancient Ones in target area, destroy all enemy units in that
+	// area"; a combat disruption: "only during a combat where you control more than three automatons present. Add @ to
+	// your total combat fate" (Deus Ex Machina's automatons carry the label it looks for)
+	[Fact]
+	public void DisruptionsOnAnAreaAndInACombat()
+	{
+		play("AncientOneGathering", "DeusExMachina", "FirstLineAutomaton");   // the last two of fate 6
+		Location air = location("AirCenterFlank"), ground = location("GroundLeftFlank");
+		foreach (string dragon in new[] { "MagmaDragon", "Raekar", "RabidOldDragon" }) field(you, dragon, "AirCenterFlank");
+		for (int i = 0; i < 4; i++) field(you, "FirstLineAutomaton", "GroundLeftFlank");   // skill 4 in all: a battle destiny too
+		Unit guard = field(ai, "KuotheGuard", "AirCenterFlank"), brood = field(ai, "DeviousBrood", "AirCenterFlank"), other = field(ai, "KuotheGuard", "AirLeftFlank");
+		field(ai, "LizardSwarm", "GroundLeftFlank");
+		Card gathering = take(you, "AncientOneGathering"), deus = take(you, "DeusExMachina");
+		you.mainDeck.cards.RemoveAll(c => c.name == "AncientOneGathering");
+		resources(you, 5);
+		produce(4);
+		passTo(Phase.COMBATPHASE);
+		mouse(ground);
+		waitFor(() => deus.canBeSelected, 10);
+		mouse(deus);
+		for (int i = 0; i < 120 && TurnHelper.combatStep != TurnHelper.CombatStep.NONE; i++) respond();
+		Assert.Contains(deus, you.discardPile);
+		Assert.Equal(12, ground.fatePlayer1);
+
+		passTo(Phase.MOVEPHASE);
+		int pile = you.resourcePile.Count;
+		mouse(gathering);
+		Assert.Equal(new Card[] { air }, GameHelper.allCards.Where(c => c.canBeTargeted));
+		mouse(air);
+		host.Wait(1);
+		Assert.Equal(pile - 4, you.resourcePile.Count);
+		Assert.True(ai.discardPile.Contains(guard) && ai.discardPile.Contains(brood) && other.isInPlay);
+		Assert.Equal(3, air.unitsHerePlayer1.Count);
+	}
+
 	// gear and weapons attach only where their type line lets them: Rusty Blunderbuss (ground units), Iron Claws (Ancient
 	// One air units), one weapon a unit; Fire Blessing on any unit of the player's
 	[Fact]
@@ -280,7 +287,8 @@ public class CardTests : Game
 	}
 
 	// cost modifiers: Armory Chief ("Your weapons cost 1 less to play here"), the enemy Gryphon ("Each ground unit your
-	// opponent summons in this flank costs 1 more"), Kuothe's own cost
+	// opponent summons in this flank costs 1 more"), Kuothe's own cost; Plane Defender ("While you have fewer than 9
+	// tokens in your pool, this unit's movement costs 1 less") moves with no resource left
 	[Fact]
 	public void CostModifiersChangeWhatACardCostsWhereItIsPlayed()
 	{
@@ -288,6 +296,7 @@ public class CardTests : Game
 		field(you, "ArmoryChief", "GroundLeftFlank");
 		Unit left = field(you, "LizardSwarm", "GroundLeftFlank"), right = field(you, "LizardSwarm", "GroundRightFlank");
 		field(ai, "Gryphon", "AirCenterFlank");
+		Unit defender = field(you, "PlaneDefender", "AirRightFlank");
 		Card rusty = take(you, "RustyBlunderbuss"), rusty2 = take(you, "RustyBlunderbuss", rusty), swarm = take(you, "LizardSwarm"), kuothe = take(you, "Kuothe");
 		resources(you, 7);
 		produce(4);
@@ -305,6 +314,9 @@ public class CardTests : Game
 		host.Wait(0.5f);
 		Assert.True(kuothe.isInPlay);
 		Assert.Equal(0, you.resourcePile.Count);
+		passTo(Phase.MOVEPHASE);
+		deploy(defender, location("AirCenterFlank"));
+		Assert.Contains(defender, location("AirCenterFlank").unitsHerePlayer1);
 	}
 
 	// the AI's utility functions: the AI uses its Fire Salamander's ability ("Combat: Discard 2: ... Damage target enemy

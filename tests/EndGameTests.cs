@@ -11,14 +11,8 @@ using Xunit;
 
 public class EndGameTests : Game
 {
-	Table table { get { return (Table)UnityEngine.Object.FindObjectOfType(typeof(Table)); } }
 	string deckFile { get { return Path.Combine(data, "data", "decks", "Draconian Starter Deck.dck"); } }
 
-	void waitFor(Func<bool> done, float seconds = 30)
-	{
-		for (float t = 0; !done() && t < seconds; t += 0.25f) host.Wait(0.25f);
-		Assert.True(done());
-	}
 	void matchLoaded() { waitFor(() => table != null && table.activePlayer.hand.Count() == 8 && table.opponent.hand.Count() == 8); }
 	void training()
 	{

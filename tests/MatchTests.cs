@@ -14,9 +14,6 @@ using Phase = TurnHelper.Phase;
 
 public class MatchTests : Game
 {
-	Table table { get { return (Table)UnityEngine.Object.FindObjectOfType(typeof(Table)); } }
-	SmartPlayer you { get { return table.activePlayer; } }
-	SmartPlayer ai { get { return table.opponent; } }
 
 	void startTraining(int seed = 3)
 	{
@@ -24,33 +21,9 @@ public class MatchTests : Game
 		Assert.True(host.Mouse("Training"));
 		waitFor(() => table != null && you.hand.Count() == 8 && ai.hand.Count() == 8, 20);
 	}
-	void waitFor(Func<bool> done, float seconds)
-	{
-		for (float t = 0; !done() && t < seconds; t += 0.25f) host.Wait(0.25f);
-		Assert.True(done());
-	}
-	// clicks a card where the player sees it
-	void mouse(Card card)
-	{
-		string line = host.Objects().First(l => Regex.IsMatch(l, ", id " + card.cardID + "[ \\]]"));
-		Assert.True(host.Mouse(line.Substring(0, line.IndexOf(" at ("))));
-	}
-	Location location(string name) { return (Location)table.locations.First(l => l.name == name); }
 	static Zone unitsAt(Location l, SmartPlayer p) { return p.firstPlayer ? l.unitsHerePlayer1 : l.unitsHerePlayer2; }
 	Card inHand(SmartPlayer p, string name) { return p.hand.First(c => c.name == name); }
 	List<Card> marked(Func<Card, bool> mark) { return GameHelper.allCards.Where(mark).ToList(); }
-	static bool yourInitiative { get { return TurnHelper.initiative == Turn.FIRSTPLAYERTURN; } }
-
-	// passes (or lets the AI answer) until the player has the initiative in that phase of his turn
-	void passTo(Phase phase)
-	{
-		for (int i = 0; i < 60 && !(TurnHelper.phase == phase && TurnHelper.turn == Turn.FIRSTPLAYERTURN && yourInitiative); i++) {
-			if (yourInitiative) host.Key("tab");
-			else host.Wait(0.25f);
-		}
-		Assert.Equal(phase, TurnHelper.phase);
-		Assert.Equal(Turn.FIRSTPLAYERTURN, TurnHelper.turn);
-	}
 	// the player's part when the game waits for him: choose, target, trigger, else pass
 	void respond()
 	{
@@ -61,13 +34,6 @@ public class MatchTests : Game
 		if (c != null) mouse(c);
 		else if (yourInitiative) host.Key("tab");
 		else host.Wait(0.25f);
-	}
-	void produce(int cards)
-	{
-		Assert.True(shows("Produce resources"));
-		host.Set(host.Widgets.First(w => w.kind == "slider").index, cards);
-		click("OK");
-		host.Wait(1);
 	}
 	void deploy(Card card, Card target)
 	{

@@ -31,11 +31,6 @@ public class SkirmishTests : Game
 	// how many copies of a card are at that place (`look`: "Script#k at (x, y, z) [owner place, ...]")
 	int placed(string script, string place) { return count("^" + script + @"(#\d+)? at .*\[" + Regex.Escape(place)); }
 
-	void waitFor(Func<bool> done, float seconds = 30)
-	{
-		for (float t = 0; t < seconds && !done(); t += 0.5f) host.Wait(0.5f);
-		Assert.True(done());
-	}
 
 	// ---------- the jobs ----------
 

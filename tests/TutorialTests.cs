@@ -19,8 +19,6 @@ public class TutorialTests : Game
 		BattleTutorial.tutorialEnabled = AdvancedTutorial.tutorialEnabled = false;
 	}
 
-	Table table { get { return (Table)UnityEngine.Object.FindObjectOfType(typeof(Table)); } }
-	SmartPlayer you { get { return table.activePlayer; } }
 
 	void openTutorials()
 	{

@@ -56,7 +56,7 @@ public class Hand : MonoBehaviour, IEnumerable<Card>
 
     public IEnumerator<Card> GetEnumerator()
     {
-        return cards.GetEnumerator();
+        return new List<Card>(cards).GetEnumerator(); // a copy: a card played from the hand leaves it while it is gone through
     }
 
     IEnumerator IEnumerable.GetEnumerator()

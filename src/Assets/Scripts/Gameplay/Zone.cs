@@ -69,7 +69,7 @@ public class Zone : MonoBehaviour, IEnumerable<Card>
 
     public IEnumerator<Card> GetEnumerator()
     {
-        return cards.GetEnumerator();
+        return getCards().GetEnumerator(); // a copy: the cards may leave the zone while it is gone through
     }
 
     IEnumerator IEnumerable.GetEnumerator()

@@ -64,7 +64,7 @@ public class PlaneDefender : MonoBehaviour
 				MoveAction moveAction = (MoveAction)action;
 				Unit unit = (Unit)source;
 				Unit creator = (Unit)this.creator;
-				if (moveAction.source == creator)
+				if (unit == creator)
 				{
 					moveAction.resourceCostModifier--;
 				}

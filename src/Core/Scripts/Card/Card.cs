@@ -2252,7 +2252,7 @@ public class Card : MonoBehaviour {
         YOUNGONE, GIGAGON, PISTOL, RANGED, GLIDER, FACTORY, SPELL, MELEE, BOW, SWORD,
         SHADOW, ENCHANTMENT, ZEPPELIN, AUTOMATON, ELECTRIC, WARRIOR, GUNNER, MERCENARY,
         EAGLE, NATIVE, WEATHER, FARMER, PIRATE, NONE, GODLESS, FORCHARTI, CLAW, TOOL, MAGE, SEER,
-        ASSASSIN, VILLAIN, scout, automaton, glider, zeppelin, electric
+        ASSASSIN, VILLAIN, scout = SCOUT, automaton = AUTOMATON, glider = GLIDER, zeppelin = ZEPPELIN, electric = ELECTRIC
     }
 
     public enum Rarity : byte {
