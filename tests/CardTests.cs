@@ -73,14 +73,6 @@ public class CardTests : Game
 		else if (yourInitiative) host.Key("tab");
 		else host.Wait(0.25f);
 	}
-	void deploy(Card card, Card target)
-	{
-		Assert.True(card.canBeSelected);
-		mouse(card);
-		Assert.True(target.canBeTargeted);
-		mouse(target);
-		host.Wait(0.5f);
-	}
 
 	static IEnumerable<string> allCards()
 	{

@@ -59,6 +59,15 @@ public abstract class Game : IDisposable
 		Assert.Equal(phase, TurnHelper.phase);
 		Assert.Equal(TurnHelper.Turn.FIRSTPLAYERTURN, TurnHelper.turn);
 	}
+	// a card clicked, then where it goes
+	protected void deploy(Card card, Card target)
+	{
+		Assert.True(card.canBeSelected);
+		mouse(card);
+		Assert.True(target.canBeTargeted);
+		mouse(target);
+		waitFor(() => yourInitiative, 5);   // once the AI has answered (or at once with Ctrl)
+	}
 	protected void produce(int cards)
 	{
 		Assert.True(shows("Produce resources"));

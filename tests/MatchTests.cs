@@ -35,14 +35,6 @@ public class MatchTests : Game
 		else if (yourInitiative) host.Key("tab");
 		else host.Wait(0.25f);
 	}
-	void deploy(Card card, Card target)
-	{
-		Assert.True(card.canBeSelected);
-		mouse(card);
-		Assert.True(target.canBeTargeted);
-		mouse(target);
-		waitFor(() => yourInitiative, 5);   // once the AI has answered (or at once with Ctrl)
-	}
 	// a card brought into play at an area as a preset match does it (Table.LoadPresetMatch)
 	void putInPlay(SmartPlayer p, Unit unit, Location place)
 	{
