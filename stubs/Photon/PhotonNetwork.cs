@@ -30,7 +30,6 @@ public class Room
 	// In this process: the buffered RPCs the server keeps for players joining later.
 	internal List<BufferedRpc> buffer = new List<BufferedRpc>();
 	internal Room(string name, bool open, int maxPlayers) { this.name = name; this.open = open; this.maxPlayers = maxPlayers; }
-	public int playerCount { get { return players.Count; } }
 }
 
 internal struct BufferedRpc

@@ -74,7 +74,7 @@ namespace UnityEngine
 			object[] args = m.GetParameters().Length == 0 ? null : new[] { arg };
 			try {
 				object result = m.Invoke(mb, args);
-				if (result is IEnumerator e) startCoroutine(mb, e, name);
+				if (result is IEnumerator e) startCoroutine(mb, e);
 			} catch (Exception ex) {   // like Unity: the error is logged and the frame goes on
 				Debug.LogError(ex is TargetInvocationException && ex.InnerException != null ? ex.InnerException : ex);
 			}
@@ -194,9 +194,9 @@ namespace UnityEngine
 		}
 
 		// ---------- coroutines ----------
-		internal static Coroutine startCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine startCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine { owner = owner, routine = routine, methodName = name };
+			var co = new Coroutine { owner = owner, routine = routine };
 			step(co);
 			if (!co.done) coroutines.Add(co);
 			return co;
