@@ -186,6 +186,7 @@ public class MultiplayerTests : IDisposable
 		// this player's summon phase (the turns go on as the master logs them): produce, then pick a card and its
 		// location; Alice lets it resolve
 		Card unit = null;
+		bool nothing = false;   // this player had the initiative at the last look and nothing to summon: he passes
 		until(() => {
 			if (shows("Produce resources")) click("OK");
 			if (other.idle) {
@@ -193,7 +194,10 @@ public class MultiplayerTests : IDisposable
 				other.send("mouse PassButton");
 			}
 			unit = table.opponent.hand.FirstOrDefault(c => c.canBeSelected);
-			return sameTurnAsMaster() && TurnHelper.phase == TurnHelper.Phase.SUMMONPHASE && TurnHelper.turn == TurnHelper.Turn.FIRSTPLAYERTURN && unit != null;
+			if (sameTurnAsMaster() && TurnHelper.phase == TurnHelper.Phase.SUMMONPHASE && TurnHelper.turn == TurnHelper.Turn.FIRSTPLAYERTURN && unit != null) return true;
+			if (nothing && TurnHelper.initiative == TurnHelper.Turn.FIRSTPLAYERTURN) host.Mouse("PassButton");
+			nothing = TurnHelper.initiative == TurnHelper.Turn.FIRSTPLAYERTURN;
+			return false;
 		}, "a card to summon");
 		Assert.True(host.Mouse(label(unit)));
 		Card place = null;

@@ -50,7 +50,7 @@ public class TutorialTests : Game
 	// a card as `look` names it
 	string name(Card card)
 	{
-		string line = host.Objects().First(l => Regex.IsMatch(l, "you [a-z]+, id " + card.cardID + "[ \\]]"));
+		string line = host.Objects().First(l => Regex.IsMatch(l, "you [^,]+, id " + card.cardID + "[ \\]]"));
 		return line.Substring(0, line.IndexOf(" at ("));
 	}
 	// back at the menu's tutorial panel, with this tutorial's button marked done
@@ -119,8 +119,11 @@ public class TutorialTests : Game
 		done("Units tutorial", 2);
 	}
 
-	[Fact]
-	public void Extraction_and_combat_against_the_scripted_opponent()
+	// either of the two Fire Salamanders in the combat absorbs the opponent's fate
+	[Theory]
+	[InlineData(0)]
+	[InlineData(1)]
+	public void Extraction_and_combat_against_the_scripted_opponent(int salamander)
 	{
 		start("Extract & Combat tutorial");
 		SmartPlayer opponent = table.opponent;
@@ -128,14 +131,15 @@ public class TutorialTests : Game
 		Assert.True(shows("Extraction"));   // the window waits for the player's extraction
 		play("mouse GroundLeftFlank", "until Discarding", "click OK", "until Extract bonus", "mouse GroundRightFlank", "until Combat");
 		Assert.Equal(4, opponent.discardPile.Count);   // 1, then 1 + Extract 2
+		Card damaged = location("GroundCenterFlank").unitsHerePlayer1.Where(c => c.name == "FireSalamander").ElementAt(salamander);
 		play("click OK", "mouse GroundCenterFlank", "until The combat", "click OK", "key tab", "until Combat fate", "click OK",
-			"until Both players have revealed their fate.", "click OK", "until Absorbing fate", "mouse FireSalamander", "until Now your opponent absorbs your combat fate.", "click OK",
+			"until Both players have revealed their fate.", "click OK", "until Absorbing fate", "mouse " + name(damaged), "until Now your opponent absorbs your combat fate.", "click OK",
 			"until Both players can play disrupts again.", "key tab", "until Force", "click OK",
 			"until You have more Force, so your opponent suffers casualties.", "click OK",
-			"until This is the last chance to play disrupts in this combat.", "key tab", "until Regroup", "mouse FireSalamander",
+			"until This is the last chance to play disrupts in this combat.", "key tab", "until Regroup", "mouse " + name(damaged),
 			"until Extraction and combat");
 		Assert.Contains(opponent.discardPile.cards, c => c.name == "ShamanInitiate");
-		Assert.Contains(you.discardPile.cards, c => c.name == "FireSalamander");
+		Assert.Contains(damaged, you.discardPile.cards);
 		play("click OK");
 		done("Extract & Combat tutorial", 3);
 	}

@@ -419,14 +419,14 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.awoken && !mb.destroyed) call(mb, "OnApplicationQuit", null);
 		}
 
-		/// <summary>Tests: destroys every object and clears the stand-in's state (time, input, GUI, prefs, web, random).</summary>
+		/// <summary>Tests: destroys every object and clears the stand-in's state (time, input, GUI, prefs, web; random is seeded anew).</summary>
 		public static void reset()
 		{
 			foreach (GameObject go in objects.ToArray()) destroy(go);
 			objects.Clear(); behaviours.Clear(); pendingDestroy.Clear(); invokes.Clear(); coroutines.Clear();
 			pendingLevel = null; deferredAwake = null; quit = false; loadedLevelName = ""; hovered = null;
 			Time.time = 0; Time.frameCount = 0;
-			Random.seed = 0;
+			Random.seed = Environment.TickCount;
 			Input.reset(); GUI.reset(); PlayerPrefs.reset(); Screen.reset();
 		}
 	}

@@ -195,7 +195,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random(0);
+		// seeded anew on each start, as Unity does
+		static System.Random rng = new System.Random();
 		/// <summary>Seeds the generator (tests set it for repeatable runs).</summary>
 		static int _seed;
 		public static int seed { get { return _seed; } set { _seed = value; rng = new System.Random(value); } }
