@@ -198,8 +198,7 @@ namespace UnityEngine
 		// seeded anew on each start, as Unity does
 		static System.Random rng = new System.Random();
 		/// <summary>Seeds the generator (tests set it for repeatable runs).</summary>
-		static int _seed;
-		public static int seed { get { return _seed; } set { _seed = value; rng = new System.Random(value); } }
+		public static int seed { set { rng = new System.Random(value); } }
 		public static float value { get { return (float)rng.NextDouble(); } }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
