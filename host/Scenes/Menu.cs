@@ -12,7 +12,8 @@ public static partial class Scenes
 		make("Light", typeof(Light));
 		GameObject background = make("Background");
 
-		RotatingWheel wheel = make<RotatingWheel>("RotatingWheel");
+		GameObject wheelObject = GameObject.Find("/RotatingWheel");
+		RotatingWheel wheel = wheelObject != null ? wheelObject.GetComponent<RotatingWheel>() : make<RotatingWheel>("RotatingWheel");
 		Object.DontDestroyOnLoad(wheel.gameObject);
 		LoadingScreen loading = make<LoadingScreen>("loadingscreen");
 		loading.rotatingwheel = wheel.gameObject;
