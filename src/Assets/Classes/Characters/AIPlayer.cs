@@ -744,6 +744,9 @@ public class AIPlayer : SecondPlayerLogic {
                                         }
                                     }
 
+                                    holdAction = true;
+                                    a.perform(c);
+                                    return true;
                                 }
                             }
                         }
