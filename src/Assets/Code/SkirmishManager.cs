@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class SkirmishManager : MonoBehaviour 
 {
@@ -111,10 +112,10 @@ public class SkirmishManager : MonoBehaviour
                         enemy.specialRules = reader.content;
 
                     if (reader.tagName == "position_x" && reader.isOpeningTag)
-                        enemy.positionX = float.Parse(reader.content);
+                        enemy.positionX = float.Parse(reader.content, CultureInfo.InvariantCulture);
 
                     if (reader.tagName == "position_y" && reader.isOpeningTag)
-                        enemy.positionY = float.Parse(reader.content);
+                        enemy.positionY = float.Parse(reader.content, CultureInfo.InvariantCulture);
 
                     if (reader.tagName == "avatar" && reader.isOpeningTag)
                         enemy.avatarID = int.Parse(reader.content);
