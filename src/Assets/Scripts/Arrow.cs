@@ -35,7 +35,7 @@ public class Arrow : MonoBehaviour {
             this.networkmanagergame.setSourceAndTargetArrow(this.id, source.cardID, target.cardID, color.r, color.g, color.b);
         }
         
-        Vector3 controlPoint = target.transform.position + source.transform.position;
+        Vector3 controlPoint = (target.transform.position + source.transform.position) / 2f;
 
         bc = new BezierCurve(source.transform.position, target.transform.position, controlPoint);
 
@@ -59,7 +59,7 @@ public class Arrow : MonoBehaviour {
     {
         if (ready)
         {
-            Vector3 controlPoint = this.target.transform.position + this.source.transform.position;
+            Vector3 controlPoint = (this.target.transform.position + this.source.transform.position) / 2f;
 
             bc = new BezierCurve(source.transform.position, 
                                  new Vector3(target.transform.position.x, target.transform.position.y + 0.2f, target.transform.position.z), 
