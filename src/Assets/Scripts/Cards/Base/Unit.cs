@@ -218,7 +218,7 @@ public class Unit : Card {
 			}
 		} else {
 			for (int i = 0; i < dynamicIcons.Count; i++) {
-				Destroy (dynamicIcons[i]);
+				Destroy (dynamicIcons[i].gameObject);
 				dynamicIcons.Remove (dynamicIcons[i]);
 				i--;
 			}
