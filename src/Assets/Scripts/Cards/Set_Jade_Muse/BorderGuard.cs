@@ -118,7 +118,7 @@ public class BorderGuard : MonoBehaviour {
 		bool firstTime = true;
 		public override bool resolve (SmartPlayer player, Card source, Card target, Action action, bool checking)
 		{
-			if(player.opponent.hand.Count() > 0)
+			if(!firstTime || player.opponent.hand.Count() > 0)
 			{
 				if(GameHelper.usingAI)
 				{
