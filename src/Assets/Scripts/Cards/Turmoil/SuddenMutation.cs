@@ -67,10 +67,10 @@ public class SuddenMutation : MonoBehaviour
 			
 			Unit unit = (Unit)target;
 			
-			if (unit.armor > unit.force)
+			if (unit.armor != unit.force)
 				unit.addStatModifier(unit.armor - unit.force, Card.StatModifierType.UNIT_UEOT_FORCE, player.firstPlayer);
 					
-			if (unit.armor > unit.skill)
+			if (unit.armor != unit.skill)
 				unit.addStatModifier(unit.armor - unit.skill, Card.StatModifierType.UNIT_UEOT_SKILL, player.firstPlayer);		
 			
 			return true;
