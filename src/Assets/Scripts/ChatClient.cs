@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Globalization;
 
 using Lidgren.Network;
 using UnityEngine;
@@ -502,7 +503,7 @@ public class ChatClient : Photon.MonoBehaviour
     IEnumerator AcceptChallenge()
     {
         if (challengeSend) CancelChallenge();
-        for (int k = 1; k < challengesReceived.Count; k++)
+        for (int k = challengesReceived.Count - 1; k >= 1; k--)
         {
             DeclineChallenge(challengesReceived[k]);
         }
@@ -583,7 +584,7 @@ public class ChatClient : Photon.MonoBehaviour
         challengeSend = false;
         challengedID = 0;
 
-        for(int j=0;j<challengesReceived.Count;j++)
+        for(int j=challengesReceived.Count-1;j>=0;j--)
         {
             DeclineChallenge(challengesReceived[j]);
         }
@@ -651,6 +652,7 @@ public class ChatClient : Photon.MonoBehaviour
         if (w.error != null)
         {
             UnityEngine.MonoBehaviour.print(w.error);
+            HostLaunchGame();
         }
         else
         {
@@ -669,7 +671,7 @@ public class ChatClient : Photon.MonoBehaviour
         {
             if (reader.tagName == "points" && reader.isOpeningTag)
             {
-                UserData.opponentRank = float.Parse(reader.content);
+                UserData.opponentRank = float.Parse(reader.content, CultureInfo.InvariantCulture);
             }
             if (reader.tagName == "games" && reader.isOpeningTag)
             {
