@@ -83,6 +83,7 @@ public class ForceOfWill : MonoBehaviour
 	{
 		public override float getUtility(SmartPlayer player, Card source)
 		{
+			if (GameHelper.combatLocation == null) return 0.0f;
 			foreach (Unit unit in GameHelper.combatLocation.getUnitsPlayer(player.firstPlayer))
 			{
 				if (unit.damaged && unit.cost > 2) return 1.0f;
@@ -95,6 +96,7 @@ public class ForceOfWill : MonoBehaviour
 	{
 		public override float getUtility(SmartPlayer player, Card source)
 		{
+			if (GameHelper.combatLocation == null) return 0.5f;
 			foreach (Unit unit in GameHelper.combatLocation.getUnitsPlayer(player.firstPlayer))
 			{
 				if (unit.damaged && unit.cost > 2)
