@@ -63,7 +63,8 @@ public class ShamanInitiate : MonoBehaviour {
 			{
 				foreach (Unit u in unit.place.getUnitsPlayer(player.firstPlayer))
 				{
-					u.addStatModifier(true,Card.StatModifierType.UNIT_IMMUNETOFATE,player.firstPlayer);
+					if (u != unit)
+						u.addStatModifier(true,Card.StatModifierType.UNIT_IMMUNETOFATE,player.firstPlayer);
 				}
 			}
 			
