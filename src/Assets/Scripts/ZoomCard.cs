@@ -57,7 +57,7 @@ public class ZoomCard : MonoBehaviour {
 	public void Remove(Card card) {
 		if(this.card != null) {
 			card.front.zoomed = false;
-			if(networkmanagergame.isMasterClient()) {
+			if(networkmanagergame.isNonMasterClientInRoom()) {
 			} else {
 				if(!DeckEditorScript.deckEditing && !EndGame.showingEndGameRewards) {
 					card.player.hand.enforceOrganize();
