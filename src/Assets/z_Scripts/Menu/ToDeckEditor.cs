@@ -36,7 +36,11 @@ public class ToDeckEditor : MonoBehaviour
             if (Application.CanStreamedLevelBeLoaded("DeckEditor"))
             {
 				GUI.Label(new Rect(Screen.width/2-140, Screen.height/2 - 50, 280, 100), "Starting deck editor!");
-				StartCoroutine("StartDeckEditor");
+				if (!this.roomLeft)
+				{
+					this.roomLeft = true;
+					StartCoroutine("StartDeckEditor");
+				}
 				return;
 			}
 					
