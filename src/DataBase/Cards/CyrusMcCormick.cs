@@ -78,6 +78,7 @@ public class CyrusMcCormick : MonoBehaviour
 		ActivatedAbility activated2 = new ActivatedAbility(groundUnit);
 		activated2.printedDots = 1;
 		activated2.energyCost = 2;
+		activated2.performingCondition = new Activated2Performing();
 		activated2.effect = new Activated2Effect();
 
 		activated2.paragraphNumber = 2;
@@ -112,7 +113,7 @@ public class CyrusMcCormick : MonoBehaviour
 		{
 			if(checking)
 			{
-				return player.hand.Count() > 1;
+				return player.hand.Count() > 0;
 			}
 			else
 			{
