@@ -1779,7 +1779,7 @@ public class Card : MonoBehaviour {
 
     private float getTarget_PlayDisruptAction() {
         Interrupt thisAbility = (Interrupt) AIPlayer.actionWaitingForTarget.source;
-        return thisAbility.targetUFunction.getUtility(AIPlayer, thisAbility);
+        return thisAbility.targetUFunction.getUtility(AIPlayer, this);
     }
 
     //END

@@ -92,7 +92,7 @@ public class Entrench : MonoBehaviour {
 	
 	private class TargetAbilityUtility: UFunction {
 		public override float getUtility(SmartPlayer player, Card source){
-			if(source.firstPlayer){
+			if(source.firstPlayer == player.firstPlayer){
 				Unit target = (Unit) source;
 				if(!target.damaged){
 					int maxCost = 0;
