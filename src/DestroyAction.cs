@@ -118,11 +118,11 @@ public class DestroyAction : Action
                     ((GroundUnit)source).player.cardsInPlay.Remove((Card)source);
                     ((GroundUnit)source).player.discardPile.Add((Card)source);
 					
-                    while (((GroundUnit)source).attachments.Count > 0)
+                    foreach (Card attachment in ((GroundUnit)source).attachments)
                     {
                         DestroyAction nextDestroy = new DestroyAction((DestroyAction)action);
 
-                        nextDestroy.perform(((GroundUnit)source).attachments[0]);
+                        nextDestroy.perform(attachment);
                     }
                 }
                 else if (source.subType == Card.SubType.AIR)//is an air unit
@@ -142,18 +142,18 @@ public class DestroyAction : Action
                     ((AirUnit)source).player.cardsInPlay.Remove((Card)source);
                     ((AirUnit)source).player.discardPile.Add((Card)source);
 
-                    while (((AirUnit)source).attachments.Count > 0)
+                    foreach (Card attachment in ((AirUnit)source).attachments)
                     {
                         DestroyAction nextDestroy = new DestroyAction((DestroyAction)action);
 
-                        nextDestroy.perform(((AirUnit)source).attachments[0]);
+                        nextDestroy.perform(attachment);
                     }
 
-                    while (((AirUnit)source).aboardUnits.Count > 0)
+                    foreach (GroundUnit aboardUnit in ((AirUnit)source).aboardUnits.ToArray())
                     {
                         DestroyAction nextDestroy = new DestroyAction((DestroyAction)action);
 
-                        nextDestroy.perform(((AirUnit)source).aboardUnits[0]);
+                        nextDestroy.perform(aboardUnit);
                     }
                 }
             }
@@ -192,11 +192,11 @@ public class DestroyAction : Action
                 weapon.player.cardsInPlay.Remove((Card)weapon);
                 weapon.player.discardPile.Add((Card)weapon);
 
-                while (weapon.attachments.Count > 0)
+                foreach (Card attachment in weapon.attachments)
                 {
                     DestroyAction nextDestroy = new DestroyAction((DestroyAction)action);
 
-                    nextDestroy.perform(weapon.attachments[0]);
+                    nextDestroy.perform(attachment);
                 }
             }
 

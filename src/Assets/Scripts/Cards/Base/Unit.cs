@@ -263,8 +263,8 @@ public class Unit : Card {
 		}
 		player.cardsInPlay.Remove (this);
 
-		while (attachments.Count > 0) {
-			player.destroyAction.perform (attachments [0]);
+		foreach (Card attachment in attachments) {
+			player.destroyAction.perform (attachment);
 		}
 		base.returnToItsOwnerHand ();
 	}
