@@ -82,7 +82,7 @@ public class CloakOfShadows : MonoBehaviour {
 					int battle_panel_pl2 = l.getBattlePanelForce(false,force_player_pl2);
 					int battle_casualties_pl1 = l.getBattlePanelCasualties(true,battle_panel_pl1, battle_panel_pl2);
 					int battle_casualties_pl2 = l.getBattlePanelCasualties(false,battle_panel_pl2, battle_panel_pl1);
-					if(battle_casualties_pl1 > battle_casualties_pl2 && l.getUnitsPlayer(player.firstPlayer).Count==1){ // We are losing and we are alone in the combat
+					if((player.firstPlayer ? battle_casualties_pl1 > battle_casualties_pl2 : battle_casualties_pl2 > battle_casualties_pl1) && l.getUnitsPlayer(player.firstPlayer).Count==1){ // We are losing and we are alone in the combat
 						return 1f;
 					}
 				}
