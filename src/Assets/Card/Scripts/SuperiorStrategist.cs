@@ -49,7 +49,7 @@ public class SuperiorStrategist : MonoBehaviour {
     private class Performing : Effect {
         public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking) {
             if(TurnHelper.phase == TurnHelper.Phase.COMBATPHASE &&
-               TurnHelper.combatStep != TurnHelper.CombatStep.NONE) {
+               TurnHelper.combatStep != TurnHelper.CombatStep.NONE && GameHelper.combatLocation != null) {
                 foreach(Unit unit in GameHelper.combatLocation.getUnitsPlayer(player.firstPlayer)) {
                     if(unit.labels.Contains(Card.Label.COMMANDER))
                         return true;

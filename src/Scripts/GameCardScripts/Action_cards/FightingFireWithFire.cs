@@ -51,7 +51,7 @@ public class FightingFireWithFire : MonoBehaviour {
 	private class Performing : Effect {
 		public override bool resolve(SmartPlayer player,Card source,Card target,Action action,bool checking){
 			
-			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE){
+			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE && GameHelper.combatLocation != null){
 				Location l = GameHelper.combatLocation;
 				if(player.firstPlayer){
 					if(GameHelper.combatLocation.unitsHerePlayer1.Count > 1){

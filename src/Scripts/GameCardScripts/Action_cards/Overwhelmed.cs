@@ -51,7 +51,7 @@ public class Overwhelmed : MonoBehaviour {
 
 	private class OverwhelmedCondition : Effect {
 		public override bool resolve(SmartPlayer player,Card source,Card target,Action action,bool checking){
-			if(TurnHelper.phase == TurnHelper.Phase.COMBATPHASE && TurnHelper.combatStep != TurnHelper.CombatStep.NONE){
+			if(TurnHelper.phase == TurnHelper.Phase.COMBATPHASE && TurnHelper.combatStep != TurnHelper.CombatStep.NONE && GameHelper.combatLocation != null){
 				Location l = GameHelper.combatLocation;
 				int force_first=0;
 				int force_second =0;

@@ -64,7 +64,7 @@ public class LongBow : MonoBehaviour
 			
 			GroundUnit defendingUnit = (GroundUnit)weapon.attachedTo;
 			
-			if (defendingUnit != null && defendingUnit.place != null && TurnHelper.combatStep != TurnHelper.CombatStep.NONE)
+			if (defendingUnit != null && defendingUnit.place != null && TurnHelper.combatStep != TurnHelper.CombatStep.NONE && GameHelper.combatLocation != null)
 			{								
 				return (defendingUnit.place.battleHere || GameHelper.combatLocation.isAdjacent(defendingUnit.place));	
 			}			

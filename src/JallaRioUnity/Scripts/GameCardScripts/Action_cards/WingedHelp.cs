@@ -47,7 +47,7 @@ public class WingedHelp : MonoBehaviour {
 
 		public override bool resolve(SmartPlayer player,Card source,Card target,Action action,bool checking){
 
-			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE && GameHelper.combatLocation.subType == Card.SubType.GROUND){
+			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE && GameHelper.combatLocation != null && GameHelper.combatLocation.subType == Card.SubType.GROUND){
 				Ground location = (Ground)GameHelper.combatLocation;
 				return location.getAirLocationInThisFlank().getUnitsPlayer(player.firstPlayer).Count>0;
 			}

@@ -38,7 +38,7 @@ public class DeusExMachina : MonoBehaviour {
 
 	private class Performing: Effect {
 		public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking){
-			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE){
+			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE && GameHelper.combatLocation != null){
 				int counter = 0;
 				foreach(Unit unit_i in GameHelper.combatLocation.getUnitsPlayer(player.firstPlayer)){
 					if(unit_i.labels.Contains(Card.Label.automaton)) counter++;

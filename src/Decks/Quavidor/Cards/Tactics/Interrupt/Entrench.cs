@@ -43,7 +43,7 @@ public class Entrench : MonoBehaviour {
 
 	private class Performing: Effect {
 		public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking){
-			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE){
+			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE && GameHelper.combatLocation != null){
 				if(GameHelper.combatLocation.subType == Card.SubType.GROUND) {
 					foreach(Unit unit1 in GameHelper.combatLocation.getUnitsPlayer(player.firstPlayer)){
 						if(unit1.getWeapons().Count > 0) return true;

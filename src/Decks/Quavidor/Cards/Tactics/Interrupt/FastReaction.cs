@@ -40,7 +40,7 @@ public class FastReaction : MonoBehaviour {
 
 	private class Performing: Effect {
 		public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking){
-			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE) {
+			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE && GameHelper.combatLocation != null) {
 				Card.SubType subType = GameHelper.combatLocation.subType;
 				foreach(Card card in player.cardsInPlay){
 					if(subType == Card.SubType.GROUND){

@@ -38,7 +38,7 @@ public class SorroundThem: MonoBehaviour {
 
 	private class Performing: Effect {
 		public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking){
-			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE){
+			if(TurnHelper.combatStep != TurnHelper.CombatStep.NONE && GameHelper.combatLocation != null){
 				return (GameHelper.combatLocation.getUnitsPlayer(player.firstPlayer).Count > GameHelper.combatLocation.getUnitsPlayer(!player.firstPlayer).Count);
 			}
 			return false;
