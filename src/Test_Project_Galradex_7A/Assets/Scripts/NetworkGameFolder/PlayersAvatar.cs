@@ -471,8 +471,10 @@ public GUITexture secondPlayerAvatarGlow;
 		if(!networkmanagergame.isNonMasterClientInRoom()){
 		firstPlayerLifeText.text = (firstPlayer.mainDeck.Count+firstPlayer.resourcePile.Count+firstPlayer.consumedPile.Count).ToString();
 		firstPlayerHandText.text = firstPlayer.hand.Count().ToString();
-		firstPlayerPoolText.text =  (firstPlayer.getTotalPoolToken()+firstPlayer.activationAction.resourceActivationBonus).ToString();
-		if(firstPlayer.activationAction==null){
+		if(firstPlayer.activationAction!=null){
+			firstPlayerPoolText.text =  (firstPlayer.getTotalPoolToken()+firstPlayer.activationAction.resourceActivationBonus).ToString();
+		}else{
+			firstPlayerPoolText.text =  firstPlayer.getTotalPoolToken().ToString();
 			Debug.Log("PlayersAvatar.cs, firstPlayer.activationAction==null");
 		}
 		secondPlayerLifeText.text = (secondPlayer.mainDeck.Count+secondPlayer.resourcePile.Count+secondPlayer.consumedPile.Count).ToString();
