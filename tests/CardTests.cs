@@ -135,6 +135,25 @@ public class CardTests : Game
 		Assert.False(x.canBeSelected);
 	}
 
+	// a random discard is paid with the last card of the hand (Cyrus McCormick: "Combat: Discard a card at random from
+	// your hand £ This unit is Shielded until end of turn")
+	[Fact]
+	public void AnAbilityPaidWithADiscardTakesTheLastCardInHand()
+	{
+		play("CyrusMcCormick", "LizardSwarm");
+		Unit cyrus = field(you, "CyrusMcCormick", "GroundLeftFlank");
+		produce(4);
+		while (you.hand.Count() > 1) { Card c = you.hand[0]; you.hand.Remove(c); you.mainDeck.Add(c); }
+		Card last = you.hand[0];
+		passTo(Phase.COMBATPHASE);
+		mouse(cyrus);
+		host.Wait(1);
+		Assert.True(host.Mouse(widget("image", "abilityTexture").index.ToString()));
+		host.Wait(1);
+		Assert.Contains(last, you.discardPile);
+		Assert.True(cyrus.immuneToFate);
+	}
+
 	// triggers: an enter-play trigger makes the player sacrifice a unit; that destroy fires the sacrificed unit's own trigger
 	// (from the lost pile) and the altar's trigger on a sacrifice
 	[Fact]
@@ -177,6 +196,12 @@ public class CardTests : Game
 		deploy(dragon, location("AirLeftFlank"));
 		Assert.Contains(dragon, location("AirLeftFlank").unitsHerePlayer1);
 		Assert.Equal(3, offspring.force);
+		// Shaman Initiate: "As long as this unit is damaged and at a ground area, all your other units here are Shielded"
+		Unit shaman = field(you, "ShamanInitiate", "GroundLeftFlank"), swarm = field(you, "LizardSwarm", "GroundLeftFlank");
+		shaman.damage();
+		passTo(Phase.COMBATPHASE);
+		Assert.True(swarm.immuneToFate);
+		Assert.False(shaman.immuneToFate);
 	}
 
 	// a disruption with a target: "Move: Destroy target enemy unit at an area where you control a unit with higher Force
@@ -236,6 +261,28 @@ public class CardTests : Game
 		Assert.Equal(pile - 4, you.resourcePile.Count);
 		Assert.True(ai.discardPile.Contains(guard) && ai.discardPile.Contains(brood) && other.isInPlay);
 		Assert.Equal(3, air.unitsHerePlayer1.Count);
+	}
+
+	// "Combat: Your target unit present in combat is Force and Skill equal to its Armor until end of turn", down as well
+	// as up: Enraged Gigagon (Force 7, Skill 2, Armor 5) fights with 5 and 5
+	[Fact]
+	public void SuddenMutationSetsForceAndSkillToTheArmor()
+	{
+		play("SuddenMutation", "EnragedGigagon");
+		Unit gigagon = field(you, "EnragedGigagon", "GroundLeftFlank");
+		field(ai, "LizardSwarm", "GroundLeftFlank");
+		Card mutation = take(you, "SuddenMutation");
+		produce(4);
+		passTo(Phase.COMBATPHASE);
+		mouse(location("GroundLeftFlank"));
+		waitFor(() => mutation.canBeSelected, 10);
+		mouse(mutation);
+		Assert.True(gigagon.canBeTargeted);
+		mouse(gigagon);
+		host.Wait(1);
+		Assert.Contains(mutation, you.discardPile);
+		Assert.Equal(5, gigagon.force);
+		Assert.Equal(5, gigagon.skill);
 	}
 
 	// gear and weapons attach only where their type line lets them: Rusty Blunderbuss (ground units), Iron Claws (Ancient
