@@ -1,4 +1,4 @@
-// The cards (issue 4): every card script made by its class name in a match, then the mechanisms the cards run on,
+// The cards: every card script made by its class name in a match, then the mechanisms the cards run on,
 // each through real card classes on the table of a training match, played as a player plays: the cards are
 // clicked (`mouse` on the label `look` gives them), the zoom's ability bars too (`mouse N` on the image).
 using System;

@@ -1,4 +1,4 @@
-// The end of a match (issue 8): the results window, the deck's record, the reward cards, the achievements' pop-up;
+// The end of a match: the results window, the deck's record, the reward cards, the achievements' pop-up;
 // then the rules they rest on. A match is ended as the rules end it: the loser's piles emptied, a player conceding
 // (the flag the game sets when a player leaves), or idle turns counted.
 using System;

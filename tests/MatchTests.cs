@@ -1,6 +1,6 @@
-// The match (issue 3): a training match against the AI from the menu, played as a player plays it: clicking the
+// The match: a training match against the AI from the menu, played as a player plays it: clicking the
 // menu, the production window and the cards (`mouse` on the label `look` gives a card), Tab to pass, Ctrl to
-// keep the initiative, C to cancel, Escape for the game options. First one test per job of the issue, then the
+// keep the initiative, C to cancel, Escape for the game options. First one test per job of the match, then the
 // rules those jobs rest on. Seed 3 gives the first turn to the player (0 to the AI).
 using System;
 using System.Collections.Generic;

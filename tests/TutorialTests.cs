@@ -1,4 +1,4 @@
-// The five tutorials (issue 6), each started from Single Player → Tutorial and played to its end through the
+// The five tutorials, each started from Single Player → Tutorial and played to its end through the
 // console, as a player types it: `until TEXT` waits (up to 30 s) for a window that says TEXT. The tutorials'
 // opponent answers only when his 10-second stop time runs out, so some steps wait for him. The tests' web host
 // refuses the completion POST (saveTutorialDone.php): each tutorial still ends at the menu. Then the rules the

@@ -99,7 +99,7 @@ public static partial class Scenes
 		// kept from the menu that loaded the match; made here when the match is the first scene
 		if (GameObject.Find("/loadingscreen") == null) make<LoadingScreen>("loadingscreen");
 
-		// (the tutorials, the Language and the end-of-match window "EndGameScript" are added here by their issues)
+		// the tutorials, the Language and the end-of-match window "EndGameScript"
 		tutorials(table, playerGUI, mainCamera, pass);
 
 		Engine.describe = place;
