@@ -35,7 +35,7 @@ public class BattleTutorial : MonoBehaviour {
                 "opponentRegroup",
                 "end" };
         }
-        public static global::System.Boolean tutorialEnabled = false;
+        public static bool tutorialEnabled = false;
         private void Awake() {
             if (tutorialEnabled) {
                 GameHelper.gameType = GameHelper.GameType.TUTORIAL;
@@ -130,7 +130,7 @@ public class BattleTutorial : MonoBehaviour {
                 card.unmark();
             }
         }
-        private void unmarkCards(global::System.String exception) {
+        private void unmarkCards(string exception) {
             foreach (Card card in this.player.hand) {
                 if (card.name != exception) {
                     card.canBeSelected = false;
@@ -142,62 +142,62 @@ public class BattleTutorial : MonoBehaviour {
         private void updatePlayerLogic() {
             TurnHelper.updatePlayersLogic();
         }
-        private global::System.String lblCancel;
+        private string lblCancel;
         public Language language;
-        private global::System.Boolean textReady;
-        private global::System.String win1header;
-        private global::System.String win1line1;
-        private global::System.String win2header;
-        private global::System.String win2line1;
-        private global::System.String win2line2;
-        private global::System.String win3header;
-        private global::System.String win3line1;
-        private global::System.String win4header;
-        private global::System.String win4line1;
-        private global::System.String win4line2;
-        private global::System.String win5header;
-        private global::System.String win5line1;
-        private global::System.String win5line2;
-        private global::System.String win6line1;
-        private global::System.String win6line2;
-        private global::System.String win7header;
-        private global::System.String win7line1;
-        private global::System.String win8header;
-        private global::System.String win8line1;
-        private global::System.String win8line2;
-        private global::System.String win8line3;
-        private global::System.String win9header;
-        private global::System.String win9line1;
-        private global::System.String win9line2;
-        private global::System.String win9line3;
-        private global::System.String win10line1;
-        private global::System.String win10line2;
-        private global::System.String win11header;
-        private global::System.String win11line1;
-        private global::System.String win11line2;
-        private global::System.String win11line3;
-        private global::System.String win12line1;
-        private global::System.String win12line2;
-        private global::System.String win13header;
-        private global::System.String win13line1;
-        private global::System.String win13line2;
-        private global::System.String win13line3;
-        private global::System.String win14header;
-        private global::System.String win14line1;
-        private global::System.String win14line2;
-        private global::System.String win15line1;
-        private global::System.String win15line2;
-        private global::System.String win16line1;
-        private global::System.String win17line1;
-        private global::System.String win17line2;
-        private global::System.String win17line3;
-        private global::System.String win18header;
-        private global::System.String win18line1;
-        private global::System.String win18line2;
-        private global::System.String win18line3;
-        private global::System.String win19line1;
-        private global::System.String exitHeader;
-        private global::System.String exitLine1;
+        private bool textReady;
+        private string win1header;
+        private string win1line1;
+        private string win2header;
+        private string win2line1;
+        private string win2line2;
+        private string win3header;
+        private string win3line1;
+        private string win4header;
+        private string win4line1;
+        private string win4line2;
+        private string win5header;
+        private string win5line1;
+        private string win5line2;
+        private string win6line1;
+        private string win6line2;
+        private string win7header;
+        private string win7line1;
+        private string win8header;
+        private string win8line1;
+        private string win8line2;
+        private string win8line3;
+        private string win9header;
+        private string win9line1;
+        private string win9line2;
+        private string win9line3;
+        private string win10line1;
+        private string win10line2;
+        private string win11header;
+        private string win11line1;
+        private string win11line2;
+        private string win11line3;
+        private string win12line1;
+        private string win12line2;
+        private string win13header;
+        private string win13line1;
+        private string win13line2;
+        private string win13line3;
+        private string win14header;
+        private string win14line1;
+        private string win14line2;
+        private string win15line1;
+        private string win15line2;
+        private string win16line1;
+        private string win17line1;
+        private string win17line2;
+        private string win17line3;
+        private string win18header;
+        private string win18line1;
+        private string win18line2;
+        private string win18line3;
+        private string win19line1;
+        private string exitHeader;
+        private string exitLine1;
         public GUISkin GUISkin;
         public SmartPlayer player;
         public SmartPlayer opponent;
@@ -224,18 +224,18 @@ public class BattleTutorial : MonoBehaviour {
         private Rect regroupWindow;
         private Rect endWindow;
         private Rect exitWindow;
-        private global::System.Boolean showExitWindow;
-        private global::System.String path;
-        public global::System.Int32 actualWindow;
+        private bool showExitWindow;
+        private string path;
+        public int actualWindow;
         private NecromancerGui gui;
-        private global::System.Boolean waiting;
+        private bool waiting;
         private Vector3 defaultCameraPosition;
         private Quaternion defaultCameraRotation;
-        private global::System.Boolean tutorialEnded;
-        private global::System.Boolean playerHalt;
-        private global::System.Boolean drawingFate;
-        private global::System.Boolean unmarkedDone;
-        private global::System.String[] windowsArray;
+        private bool tutorialEnded;
+        private bool playerHalt;
+        private bool drawingFate;
+        private bool unmarkedDone;
+        private string[] windowsArray;
         private void OnGUI() {
             if (!this.textReady) {
                 this.textReady = true;
@@ -494,10 +494,10 @@ public class BattleTutorial : MonoBehaviour {
                         TurnHelper.updatePlayersLogic();
                         this.waiting = true;
                     }
-                } else if (global::System.Single.Parse(this.windowsArray[this.actualWindow]) > 0f) {
+                } else if (float.Parse(this.windowsArray[this.actualWindow]) > 0f) {
                     this.playerHalt = false;
                     if (!this.waiting) {
-                        this.Invoke("changeWindow", global::System.Single.Parse(this.windowsArray[this.actualWindow]));
+                        this.Invoke("changeWindow", float.Parse(this.windowsArray[this.actualWindow]));
                         this.waiting = true;
                     }
                 }
@@ -529,7 +529,7 @@ public class BattleTutorial : MonoBehaviour {
             this.opponent.sufferCasualtiesAction.setTarget(this.opponent.mainDeck.Top());
         }
         private void opponentRegroup() {
-            global::System.Int32 i = 0;
+            int i = 0;
             while (i < this.player.opponent.cardsInPlay.Count) {
                 Card card = this.player.opponent.cardsInPlay[i];
                 if (card.type == Card.Type.UNIT) {
@@ -542,7 +542,7 @@ public class BattleTutorial : MonoBehaviour {
                 i = i + 1;
             }
         }
-        private void intro(global::System.Int32 WindowID) {
+        private void intro(int WindowID) {
             this.gui.MechanicTop(this.introWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -556,7 +556,7 @@ public class BattleTutorial : MonoBehaviour {
             }
             GUILayout.EndVertical();
         }
-        private void extract1(global::System.Int32 WindowID) {
+        private void extract1(int WindowID) {
             this.gui.MechanicTop(this.extract1Window.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -568,7 +568,7 @@ public class BattleTutorial : MonoBehaviour {
             GUILayout.Label(string.Empty, "Divider", new GUILayoutOption[0]);
             GUILayout.EndVertical();
         }
-        private void discard(global::System.Int32 WindowID) {
+        private void discard(int WindowID) {
             this.gui.MechanicTop(this.discardWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -581,7 +581,7 @@ public class BattleTutorial : MonoBehaviour {
             }
             GUILayout.EndVertical();
         }
-        private void extract2(global::System.Int32 WindowID) {
+        private void extract2(int WindowID) {
             this.gui.MechanicTop(this.extract2Window.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -593,7 +593,7 @@ public class BattleTutorial : MonoBehaviour {
             GUILayout.Label(string.Empty, "Divider", new GUILayoutOption[0]);
             GUILayout.EndVertical();
         }
-        private void battle(global::System.Int32 WindowID) {
+        private void battle(int WindowID) {
             this.gui.MechanicTop(this.battleWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -610,7 +610,7 @@ public class BattleTutorial : MonoBehaviour {
             }
             GUILayout.EndVertical();
         }
-        private void initBattle(global::System.Int32 WindowID) {
+        private void initBattle(int WindowID) {
             this.gui.MechanicTop(this.battleWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -622,7 +622,7 @@ public class BattleTutorial : MonoBehaviour {
             GUILayout.Label(string.Empty, "Divider", new GUILayoutOption[0]);
             GUILayout.EndVertical();
         }
-        private void battlePanel(global::System.Int32 WindowID) {
+        private void battlePanel(int WindowID) {
             this.gui.MechanicTop(this.battlePanelWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -635,7 +635,7 @@ public class BattleTutorial : MonoBehaviour {
             }
             GUILayout.EndVertical();
         }
-        private void interrupts1(global::System.Int32 WindowID) {
+        private void interrupts1(int WindowID) {
             this.gui.MechanicTop(this.interrupts1Window.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -649,7 +649,7 @@ public class BattleTutorial : MonoBehaviour {
             GUILayout.Label(string.Empty, "Divider", new GUILayoutOption[0]);
             GUILayout.EndVertical();
         }
-        private void fate(global::System.Int32 WindowID) {
+        private void fate(int WindowID) {
             this.gui.MechanicTop(this.fateWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -666,7 +666,7 @@ public class BattleTutorial : MonoBehaviour {
             }
             GUILayout.EndVertical();
         }
-        private void fateEffect(global::System.Int32 WindowID) {
+        private void fateEffect(int WindowID) {
             this.gui.MechanicTop(this.fateWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -682,7 +682,7 @@ public class BattleTutorial : MonoBehaviour {
             }
             GUILayout.EndVertical();
         }
-        private void damageUnits(global::System.Int32 WindowID) {
+        private void damageUnits(int WindowID) {
             this.gui.MechanicTop(this.fateWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -696,7 +696,7 @@ public class BattleTutorial : MonoBehaviour {
             GUILayout.Label(string.Empty, "Divider", new GUILayoutOption[0]);
             GUILayout.EndVertical();
         }
-        private void opponentDamageUnits(global::System.Int32 WindowID) {
+        private void opponentDamageUnits(int WindowID) {
             this.gui.MechanicTop(this.opponentDamageUnitsWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -711,7 +711,7 @@ public class BattleTutorial : MonoBehaviour {
             }
             GUILayout.EndVertical();
         }
-        private void interrupts2(global::System.Int32 WindowID) {
+        private void interrupts2(int WindowID) {
             this.gui.MechanicTop(this.interrupts2Window.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -725,7 +725,7 @@ public class BattleTutorial : MonoBehaviour {
             GUILayout.Label(string.Empty, "Divider", new GUILayoutOption[0]);
             GUILayout.EndVertical();
         }
-        private void power(global::System.Int32 WindowID) {
+        private void power(int WindowID) {
             this.gui.MechanicTop(this.powerWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -740,7 +740,7 @@ public class BattleTutorial : MonoBehaviour {
             }
             GUILayout.EndVertical();
         }
-        private void powerEffect(global::System.Int32 WindowID) {
+        private void powerEffect(int WindowID) {
             this.gui.MechanicTop(this.powerEffectWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -755,7 +755,7 @@ public class BattleTutorial : MonoBehaviour {
             }
             GUILayout.EndVertical();
         }
-        private void absorbCombatDamageEffect(global::System.Int32 WindowID) {
+        private void absorbCombatDamageEffect(int WindowID) {
             this.gui.MechanicTop(this.absorbCombatDamageWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -765,7 +765,7 @@ public class BattleTutorial : MonoBehaviour {
             GUILayout.Label(string.Empty, "Divider", new GUILayoutOption[0]);
             GUILayout.EndVertical();
         }
-        private void interrupts3(global::System.Int32 WindowID) {
+        private void interrupts3(int WindowID) {
             this.gui.MechanicTop(this.interrupts3Window.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -779,7 +779,7 @@ public class BattleTutorial : MonoBehaviour {
             GUILayout.Label(string.Empty, "Divider", new GUILayoutOption[0]);
             GUILayout.EndVertical();
         }
-        private void regroup(global::System.Int32 WindowID) {
+        private void regroup(int WindowID) {
             this.gui.MechanicTop(this.regroupWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -793,7 +793,7 @@ public class BattleTutorial : MonoBehaviour {
             GUILayout.Label(string.Empty, "Divider", new GUILayoutOption[0]);
             GUILayout.EndVertical();
         }
-        private void end(global::System.Int32 WindowID) {
+        private void end(int WindowID) {
             this.gui.MechanicTop(this.endWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
@@ -813,7 +813,7 @@ public class BattleTutorial : MonoBehaviour {
             }
             GUILayout.EndVertical();
         }
-        private void exit(global::System.Int32 WindowID) {
+        private void exit(int WindowID) {
             this.gui.MechanicTop(this.exitWindow.width);
             GUILayout.BeginVertical(new GUILayoutOption[0]);
             GUILayout.Space(10f);
