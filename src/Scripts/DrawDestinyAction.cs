@@ -19,7 +19,7 @@ public class DrawDestinyAction : Action
 
     public int perform()
     {
-        this.source = (Card)null;
+        this.source = null;
         base.perform(this.source);
         this.resolve();
         return this.destinyValue;
@@ -40,7 +40,7 @@ public class DrawDestinyAction : Action
         this.player.destinySpace.Clear();
         this.player.mainDeck.Remove(this.destinyCard);
         this.player.consumedPile.Add(this.destinyCard);
-        this.destinyCard = (Card)null;
+        this.destinyCard = null;
     }
 
     private class DefaultPerformingCondition : Effect

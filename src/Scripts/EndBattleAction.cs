@@ -79,7 +79,7 @@ public class EndBattleAction : Action
                         location.battledThisTurn = true;
                         location.removeCurrentCombatModifiers(true);
                         location.removeCurrentCombatModifiers(false);
-                        GameHelper.combatLocation = (Location)null;
+                        GameHelper.combatLocation = null;
                     }
                     if (flag1)
                     {

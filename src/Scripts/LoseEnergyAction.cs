@@ -167,17 +167,17 @@ public class LoseEnergyAction : Action
             if (player.mainDeck.Count > 0)
                 card1 = player.mainDeck.Top();
             else
-                card1 = (Card)null;
+                card1 = null;
             Card card2;
             Card card3;
             if (player.resourcePile.Count > 0)
                 card3 = player.resourcePile.Top();
             else
-                card3 = (Card)null;
+                card3 = null;
             if (player.consumedPile.Count > 0)
                 card2 = player.consumedPile.Top();
             else
-                card2 = (Card)null;
+                card2 = null;
             switch (loseEnergyAction.notFromHere)
             {
                 case LoseEnergyAction.NotFromHere.NONE: if ((Object)card1 == (Object)target || (Object)card2 == (Object)target || (Object)card3 == (Object)target || player.hand.Contains(target))
