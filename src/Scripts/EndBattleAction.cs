@@ -43,8 +43,8 @@ public class EndBattleAction : Action
                 Location location = (Location)source;
                 if (player.stack.Count == 0 && TurnHelper.initiative == (!player.firstPlayer ? TurnHelper.Player.SECOND : TurnHelper.Player.FIRST) && location.battleHere)
                 {
-                    bool flag1 = true;
-                    bool flag2 = true;
+                    bool noUnitOfMineDamaged = true;
+                    bool noUnitDamaged = true;
                     foreach (Card card in player.cardsInPlay)
                     {
                         if (card.type == Card.Type.UNIT)
@@ -52,8 +52,8 @@ public class EndBattleAction : Action
                             Unit unit = (Unit)card;
                             if (unit.damaged)
                             {
-                                flag1 = false;
-                                flag2 = false;
+                                noUnitOfMineDamaged = false;
+                                noUnitDamaged = false;
                                 break;
                             }
                         }
@@ -65,12 +65,12 @@ public class EndBattleAction : Action
                             Unit unit = (Unit)card;
                             if (unit.damaged)
                             {
-                                flag2 = false;
+                                noUnitDamaged = false;
                                 break;
                             }
                         }
                     }
-                    if (flag2 && TurnHelper.turn == (player.firstPlayer ? TurnHelper.Player.SECOND : TurnHelper.Player.FIRST))
+                    if (noUnitDamaged && TurnHelper.turn == (player.firstPlayer ? TurnHelper.Player.SECOND : TurnHelper.Player.FIRST))
                     {
                         location.stopEmitRune();
                         location.battleHere = false;
@@ -81,7 +81,7 @@ public class EndBattleAction : Action
                         location.removeCurrentCombatModifiers(false);
                         GameHelper.combatLocation = null;
                     }
-                    if (flag1)
+                    if (noUnitOfMineDamaged)
                     {
                         foreach (Unit unit in location.getUnitsPlayer(player.firstPlayer))
                             unit.contributeForce = false;
@@ -105,8 +105,8 @@ public class EndBattleAction : Action
         {
             EndBattleAction endBattleAction = (EndBattleAction)action;
             player.destroyAction.perform(target);
-            bool flag1 = true;
-            bool flag2 = true;
+            bool noUnitOfMineDamaged = true;
+            bool noUnitOfTheirsDamaged = true;
             foreach (Card card in player.cardsInPlay)
             {
                 if (card.type == Card.Type.UNIT)
@@ -114,7 +114,7 @@ public class EndBattleAction : Action
                     Unit unit = (Unit)card;
                     if (unit.damaged)
                     {
-                        flag1 = false;
+                        noUnitOfMineDamaged = false;
                         break;
                     }
                 }
@@ -126,7 +126,7 @@ public class EndBattleAction : Action
                     Unit unit = (Unit)card;
                     if (unit.damaged)
                     {
-                        flag2 = false;
+                        noUnitOfTheirsDamaged = false;
                         break;
                     }
                 }

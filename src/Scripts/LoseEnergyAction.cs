@@ -163,63 +163,63 @@ public class LoseEnergyAction : Action
             LoseEnergyAction loseEnergyAction = (LoseEnergyAction)action;
             if (loseEnergyAction.followingAction != null && (Object)target == (Object)loseEnergyAction.followingAction.source)
                 return false;
-            Card card1;
+            Card mainDeckTop;
             if (player.mainDeck.Count > 0)
-                card1 = player.mainDeck.Top();
+                mainDeckTop = player.mainDeck.Top();
             else
-                card1 = null;
-            Card card2;
-            Card card3;
+                mainDeckTop = null;
+            Card consumedPileTop;
+            Card resourcePileTop;
             if (player.resourcePile.Count > 0)
-                card3 = player.resourcePile.Top();
+                resourcePileTop = player.resourcePile.Top();
             else
-                card3 = null;
+                resourcePileTop = null;
             if (player.consumedPile.Count > 0)
-                card2 = player.consumedPile.Top();
+                consumedPileTop = player.consumedPile.Top();
             else
-                card2 = null;
+                consumedPileTop = null;
             switch (loseEnergyAction.notFromHere)
             {
-                case LoseEnergyAction.NotFromHere.NONE: if ((Object)card1 == (Object)target || (Object)card2 == (Object)target || (Object)card3 == (Object)target || player.hand.Contains(target))
+                case LoseEnergyAction.NotFromHere.NONE: if ((Object)mainDeckTop == (Object)target || (Object)consumedPileTop == (Object)target || (Object)resourcePileTop == (Object)target || player.hand.Contains(target))
                         return true;
                     break;
-                case LoseEnergyAction.NotFromHere.HAND:if ((Object)card1 == (Object)target || (Object)card2 == (Object)target || (Object)card3 == (Object)target)
+                case LoseEnergyAction.NotFromHere.HAND:if ((Object)mainDeckTop == (Object)target || (Object)consumedPileTop == (Object)target || (Object)resourcePileTop == (Object)target)
                         return true;
                     break;
-                case LoseEnergyAction.NotFromHere.RESERVE:if (player.hand.Contains(target) || (Object)card2 == (Object)target || (Object)card3 == (Object)target)
+                case LoseEnergyAction.NotFromHere.RESERVE:if (player.hand.Contains(target) || (Object)consumedPileTop == (Object)target || (Object)resourcePileTop == (Object)target)
                         return true;
                     break;
-                case LoseEnergyAction.NotFromHere.USED:if (player.hand.Contains(target) || (Object)player.mainDeck.Top() == (Object)target || (Object)card3 == (Object)target)
+                case LoseEnergyAction.NotFromHere.USED:if (player.hand.Contains(target) || (Object)player.mainDeck.Top() == (Object)target || (Object)resourcePileTop == (Object)target)
                         return true;
                     break;
-                case LoseEnergyAction.NotFromHere.ACTIVE:if ((Object)card1 == (Object)target || (Object)card2 == (Object)target || player.hand.Contains(target))
+                case LoseEnergyAction.NotFromHere.ACTIVE:if ((Object)mainDeckTop == (Object)target || (Object)consumedPileTop == (Object)target || player.hand.Contains(target))
                         return true;
                     break;
-                case LoseEnergyAction.NotFromHere.HAND_RESERVE:if ((Object)card2 == (Object)target || (Object)card3 == (Object)target)
+                case LoseEnergyAction.NotFromHere.HAND_RESERVE:if ((Object)consumedPileTop == (Object)target || (Object)resourcePileTop == (Object)target)
                         return true;
                     break;
-                case LoseEnergyAction.NotFromHere.HAND_USED:if ((Object)card1 == (Object)target || (Object)card3 == (Object)target)
+                case LoseEnergyAction.NotFromHere.HAND_USED:if ((Object)mainDeckTop == (Object)target || (Object)resourcePileTop == (Object)target)
                         return true;
                     break;
-                case LoseEnergyAction.NotFromHere.HAND_ACTIVE:if ((Object)card1 == (Object)target || (Object)card2 == (Object)target)
+                case LoseEnergyAction.NotFromHere.HAND_ACTIVE:if ((Object)mainDeckTop == (Object)target || (Object)consumedPileTop == (Object)target)
                         return true;
                     break;
-                case LoseEnergyAction.NotFromHere.RESERVE_USED:if ((Object)card3 == (Object)target || player.hand.Contains(target))
+                case LoseEnergyAction.NotFromHere.RESERVE_USED:if ((Object)resourcePileTop == (Object)target || player.hand.Contains(target))
                         return true;
                     break;
-                case LoseEnergyAction.NotFromHere.RESERVE_ACTIVE:if ((Object)card2 == (Object)target || player.hand.Contains(target))
+                case LoseEnergyAction.NotFromHere.RESERVE_ACTIVE:if ((Object)consumedPileTop == (Object)target || player.hand.Contains(target))
                         return true;
                     break;
-                case LoseEnergyAction.NotFromHere.USED_ACTIVE:if ((Object)card1 == (Object)target || player.hand.Contains(target))
+                case LoseEnergyAction.NotFromHere.USED_ACTIVE:if ((Object)mainDeckTop == (Object)target || player.hand.Contains(target))
                         return true;
                     break;
-				case LoseEnergyAction.NotFromHere.HAND_RESERVE_USED:if ((Object)card3 == (Object)target)
+				case LoseEnergyAction.NotFromHere.HAND_RESERVE_USED:if ((Object)resourcePileTop == (Object)target)
                         return true;
                     break;
-				case LoseEnergyAction.NotFromHere.HAND_RESERVE_ACTIVE:if ((Object)card2 == (Object)target)
+				case LoseEnergyAction.NotFromHere.HAND_RESERVE_ACTIVE:if ((Object)consumedPileTop == (Object)target)
                         return true;
                     break;
-				case LoseEnergyAction.NotFromHere.HAND_USED_ACTIVE:if ((Object)card1 == (Object)target)
+				case LoseEnergyAction.NotFromHere.HAND_USED_ACTIVE:if ((Object)mainDeckTop == (Object)target)
                         return true;
                     break;
                 case LoseEnergyAction.NotFromHere.RESERVE_USED_ACTIVE:if (player.hand.Contains(target))
