@@ -547,10 +547,10 @@ public class Card : MonoBehaviour {
         int mOwnroadBlocks = 0, mOwnNoRoadBlocks = 0;
         int opRoadblocks = 0;
         int maxCanMove = 100;
-        foreach (Location current in player.tableLocations) {
-            if (current.getUnitsPlayer(player.firstPlayer).Count > 0 && current.getUnitsPlayer(!player.firstPlayer).Count == 0) {
+        foreach (Location location in player.tableLocations) {
+            if (location.getUnitsPlayer(player.firstPlayer).Count > 0 && location.getUnitsPlayer(!player.firstPlayer).Count == 0) {
                 int villian_skill = 0;
-                foreach (Unit villian in current.getUnitsPlayer(player.firstPlayer)) {
+                foreach (Unit villian in location.getUnitsPlayer(player.firstPlayer)) {
                     villian_skill += villian.skill;
                 }
                 if (villian_skill >= 4) {
@@ -562,130 +562,130 @@ public class Card : MonoBehaviour {
                     }
                 }
             }
-            if (current.getUnitsPlayer(player.firstPlayer).Count == 0 && current.getUnitsPlayer(!player.firstPlayer).Count > 0) {
+            if (location.getUnitsPlayer(player.firstPlayer).Count == 0 && location.getUnitsPlayer(!player.firstPlayer).Count > 0) {
                 opRoadblocks++;
             }
         }
         if (player.resourcePile.Count - printedCost == 0 && mOwnNoRoadBlocks == 0) {
             return 0f;
         }
-        List<Unit> list = new List<Unit>();
-        List<Unit> list2 = new List<Unit>();
-        foreach (Card current2 in player.hand) {
-            if ((current2 != u && current2.type == Card.Type.UNIT) && (current2.subType == subType && player.resourcePile.Count - printedCost - current2.printedCost >= 0)) {
-                list.Add((Unit) current2);
+        List<Unit> candidateUnits = new List<Unit>();
+        List<Unit> sortedUnits = new List<Unit>();
+        foreach (Card handCard in player.hand) {
+            if ((handCard != u && handCard.type == Card.Type.UNIT) && (handCard.subType == subType && player.resourcePile.Count - printedCost - handCard.printedCost >= 0)) {
+                candidateUnits.Add((Unit) handCard);
             }
         }
-        while (list.Count > 0) {
-            float num2 = -100f;
+        while (candidateUnits.Count > 0) {
+            float bestSkillPerCost = -100f;
             int index = 0;
             int n = 0;
-            foreach (Unit current3 in list) {
-                float num3 = current3.skill / (float)current3.printedCost;
-                if (num3 > num2) {
-                    num2 = num3;
+            foreach (Unit candidate in candidateUnits) {
+                float skillPerCost = candidate.skill / (float)candidate.printedCost;
+                if (skillPerCost > bestSkillPerCost) {
+                    bestSkillPerCost = skillPerCost;
                     index = n;
                 }
                 n++;
             }
-            list2.Add(list[index]);
-            list.RemoveAt(index);
+            sortedUnits.Add(candidateUnits[index]);
+            candidateUnits.RemoveAt(index);
         }
-        int num4 = player.resourcePile.Count - u.printedCost;
-        int num5 = u.skill;
-        int num6 = u.force;
-        for (int i = 0; num4 > 1 && i < list2.Count; i++) {
-            if (num4 - list2[i].printedCost >= 1) {
-                num4 -= list2[i].printedCost;
-                num5 += list2[i].skill;
-                num6 += list2[i].force;
+        int remainingResources = player.resourcePile.Count - u.printedCost;
+        int totalSkill = u.skill;
+        int totalForce = u.force;
+        for (int i = 0; remainingResources > 1 && i < sortedUnits.Count; i++) {
+            if (remainingResources - sortedUnits[i].printedCost >= 1) {
+                remainingResources -= sortedUnits[i].printedCost;
+                totalSkill += sortedUnits[i].skill;
+                totalForce += sortedUnits[i].force;
             }
         }
-        bool flag = false;
+        bool hasAirCombat = false;
         if (subType == Card.SubType.GROUND) {
             GroundUnit groundUnit = (GroundUnit) this;
             if (groundUnit.airCombat > 0) {
-                flag = true;
+                hasAirCombat = true;
             }
         }
-        if (subType == Card.SubType.GROUND && !flag) {
-            foreach (Location current6 in player.tableLocations) {
-                if (current6.subType == Card.SubType.GROUND && current6.getUnitsPlayer(player.firstPlayer).Count > 0 && current6.getUnitsPlayer(!player.firstPlayer).Count > 0) {
+        if (subType == Card.SubType.GROUND && !hasAirCombat) {
+            foreach (Location groundLocation in player.tableLocations) {
+                if (groundLocation.subType == Card.SubType.GROUND && groundLocation.getUnitsPlayer(player.firstPlayer).Count > 0 && groundLocation.getUnitsPlayer(!player.firstPlayer).Count > 0) {
                     totalConflictiveAreas++;
-                    int num7 = 0;
-                    int num8 = 0;
-                    int num9 = 0;
-                    int num10 = 0;
-                    foreach (Unit current7 in current6.getUnitsPlayer(player.firstPlayer)) {
-                        num8 += current7.force;
-                        num7 += current7.skill;
+                    int ownSkill = 0;
+                    int ownForce = 0;
+                    int opponentSkill = 0;
+                    int opponentForce = 0;
+                    foreach (Unit ownUnit in groundLocation.getUnitsPlayer(player.firstPlayer)) {
+                        ownForce += ownUnit.force;
+                        ownSkill += ownUnit.skill;
                     }
-                    foreach (Unit current8 in current6.getUnitsPlayer(!player.firstPlayer)) {
-                        num10 += current8.force;
-                        num9 += current8.skill;
+                    foreach (Unit opponentUnit in groundLocation.getUnitsPlayer(!player.firstPlayer)) {
+                        opponentForce += opponentUnit.force;
+                        opponentSkill += opponentUnit.skill;
                     }
-                    if (num8 > num10 && num7 >= 4) {
+                    if (ownForce > opponentForce && ownSkill >= 4) {
                         n_conflictiveAreas++;
                     }
-                    if (num8 >= num10 - 2 && num7 >= 4 && num9 < 4) {
+                    if (ownForce >= opponentForce - 2 && ownSkill >= 4 && opponentSkill < 4) {
                         n_conflictiveAreas++;
                     }
-                    if (num8 == 0 && num9 >= 4) {
+                    if (ownForce == 0 && opponentSkill >= 4) {
                         n_emptyArea++;
                     }
-                    if (num8 == 0 && num9 < 4) {
+                    if (ownForce == 0 && opponentSkill < 4) {
                         n_myRoadblocks++;
-                        if (num10 < maxCanMove) {
-                            maxCanMove = num10;
+                        if (opponentForce < maxCanMove) {
+                            maxCanMove = opponentForce;
                         }
                     }
                 }
             }
         }else {
-            foreach (Location current9 in player.tableLocations) {
-                if (current9.subType == Card.SubType.AIR && current9.getUnitsPlayer(player.firstPlayer).Count > 0 && current9.getUnitsPlayer(!player.firstPlayer).Count > 0) {
+            foreach (Location airLocation in player.tableLocations) {
+                if (airLocation.subType == Card.SubType.AIR && airLocation.getUnitsPlayer(player.firstPlayer).Count > 0 && airLocation.getUnitsPlayer(!player.firstPlayer).Count > 0) {
                     totalConflictiveAreas++;
-                    int num11 = 0;
-                    int num12 = 0;
-                    int num13 = 0;
-                    int num14 = 0;
-                    foreach (Unit current10 in current9.getUnitsPlayer(player.firstPlayer)) {
-                        num12 += current10.force;
-                        num11 += current10.skill;
+                    int ownSkill = 0;
+                    int ownForce = 0;
+                    int opponentSkill = 0;
+                    int opponentForce = 0;
+                    foreach (Unit ownUnit in airLocation.getUnitsPlayer(player.firstPlayer)) {
+                        ownForce += ownUnit.force;
+                        ownSkill += ownUnit.skill;
                     }
-                    foreach (Unit current11 in current9.getUnitsPlayer(!player.firstPlayer)) {
-                        num14 += current11.force;
-                        num13 += current11.skill;
+                    foreach (Unit opponentUnit in airLocation.getUnitsPlayer(!player.firstPlayer)) {
+                        opponentForce += opponentUnit.force;
+                        opponentSkill += opponentUnit.skill;
                     }
-                    if (num12 > num14 && num11 >= 4) {
+                    if (ownForce > opponentForce && ownSkill >= 4) {
                         n_conflictiveAreas++;
                     }
-                    if (num12 >= num14 - 2 && num11 >= 4 && num13 < 4) {
+                    if (ownForce >= opponentForce - 2 && ownSkill >= 4 && opponentSkill < 4) {
                         n_conflictiveAreas++;
                     }
-                    if (num12 == 0 && num13 >= 4) {
+                    if (ownForce == 0 && opponentSkill >= 4) {
                         n_emptyArea++;
                     }
-                    if (num12 == 0 && num13 < 4) {
+                    if (ownForce == 0 && opponentSkill < 4) {
                         n_myRoadblocks++;
-                        if (num14 < maxCanMove) {
-                            maxCanMove = num14;
+                        if (opponentForce < maxCanMove) {
+                            maxCanMove = opponentForce;
                         }
                     }
                 }
             }
         }
-        if (n_conflictiveAreas >= 3 && num5 < 4) {
+        if (n_conflictiveAreas >= 3 && totalSkill < 4) {
             return 0f;
         }
-        if (n_conflictiveAreas + n_myRoadblocks >= 3 && maxCanMove > num6) {
+        if (n_conflictiveAreas + n_myRoadblocks >= 3 && maxCanMove > totalForce) {
             return 0f;
         }
-        int num15 = 1;
+        int requiredRoadblocks = 1;
         if (TurnHelper.turnsPlayed > 2) {
-            num15++;
+            requiredRoadblocks++;
         }
-        if ((totalConflictiveAreas > 0 && n_conflictiveAreas < totalConflictiveAreas) || (mOwnroadBlocks < num15 || mOwnroadBlocks < opRoadblocks || mOwnNoRoadBlocks > 0)) {
+        if ((totalConflictiveAreas > 0 && n_conflictiveAreas < totalConflictiveAreas) || (mOwnroadBlocks < requiredRoadblocks || mOwnroadBlocks < opRoadblocks || mOwnNoRoadBlocks > 0)) {
             result += (u.skill + u.force) / (float)u.printedCost;
         }
         return result;
@@ -699,34 +699,34 @@ public class Card : MonoBehaviour {
         float result = 0f;
         Dictionary<string, int> opponentArea = null;
         Dictionary<string, int> myArea = null;
-        foreach (Location c3 in ((SmartPlayer)this.AIPlayer).tableLocations) {
-            float num = 0f;
-            if (opponentSituation.TryGetValue(c3.name, out opponentArea) && mySituation.TryGetValue(c3.name, out myArea)) {
-                bool flag3 = enoughToDeployInHand(c3, myArea);
-                if (flag3) {
+        foreach (Location location in ((SmartPlayer)this.AIPlayer).tableLocations) {
+            float locationUtility = 0f;
+            if (opponentSituation.TryGetValue(location.name, out opponentArea) && mySituation.TryGetValue(location.name, out myArea)) {
+                bool enoughToDeploy = enoughToDeployInHand(location, myArea);
+                if (enoughToDeploy) {
                     // if the area already has force
                     if ((int) myArea["force"] != 0) {
                         // if the source unit is ground without airCombat or it's air
                         if ((this.subType == Card.SubType.GROUND && ((GroundUnit) this).airCombat == 0) || (this.subType == Card.SubType.AIR)) {
-                            num += 0.8f;
+                            locationUtility += 0.8f;
                         } else
                         // if the source unit is ground with airCombat
                         if (this.subType == Card.SubType.GROUND && ((GroundUnit) this).airCombat > 0) {
-                            num += 0.6f;
+                            locationUtility += 0.6f;
                         }
                     } else {
                         // if the source unit is ground without airCombat or it's air
                         if ((this.subType == Card.SubType.GROUND && ((GroundUnit) this).airCombat == 0) || (this.subType == Card.SubType.AIR)) {
-                            num += 0.7f;
+                            locationUtility += 0.7f;
                         } else
                         // if the source unit is ground with airCombat
                         if ((this.subType == Card.SubType.GROUND && ((GroundUnit) this).airCombat > 0)) {
-                            num += 0.5f;
+                            locationUtility += 0.5f;
                         }
                     }
                 }
-                if (result < num) {
-                    result = num;
+                if (result < locationUtility) {
+                    result = locationUtility;
                 }
             }
         }
@@ -743,9 +743,9 @@ public class Card : MonoBehaviour {
         }
         //Cemos las cartas que aun no hemos evaluado
 
-        Card[] remainCards2 = new Card[remainCards.Count];
-        remainCards.CopyTo(remainCards2);
-        List<Card> remainC = new List<Card>(remainCards2);
+        Card[] remainCardsCopy = new Card[remainCards.Count];
+        remainCards.CopyTo(remainCardsCopy);
+        List<Card> remainC = new List<Card>(remainCardsCopy);
         for (int i = 0; i < remainCards.Count; i++) {
             Card current = remainCards[i];
             remainC.Remove(current);
@@ -827,9 +827,9 @@ public class Card : MonoBehaviour {
         }
         int oa;
         int j = 0;
-        foreach (AirUnit cc2 in loc.unitsHerePlayer2) {
-            j += (int) cc2.capacity;
-            oa = (int) cc2.aboardUnits.Count;
+        foreach (AirUnit airUnit in loc.unitsHerePlayer2) {
+            j += (int) airUnit.capacity;
+            oa = (int) airUnit.aboardUnits.Count;
             j -= oa;
         }
         return j;
@@ -1565,13 +1565,13 @@ public class Card : MonoBehaviour {
         int my_forces = 0;
         int villain_skills = 0, villain_forces = 0;
         Location loc = (Location) this;
-        foreach (Unit c5 in loc.getUnitsPlayer(this.AIPlayer.firstPlayer)) {
-            my_forces += c5.force;
-            my_skills += c5.skill;
+        foreach (Unit unit in loc.getUnitsPlayer(this.AIPlayer.firstPlayer)) {
+            my_forces += unit.force;
+            my_skills += unit.skill;
         }
-        foreach (Unit c5 in loc.getUnitsPlayer(!this.AIPlayer.firstPlayer)) {
-            villain_forces += c5.force;
-            villain_skills += c5.skill;
+        foreach (Unit unit in loc.getUnitsPlayer(!this.AIPlayer.firstPlayer)) {
+            villain_forces += unit.force;
+            villain_skills += unit.skill;
         }
         if (my_forces >= villain_forces && my_skills >= 4) {
             return 1f;
