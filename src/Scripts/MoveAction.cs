@@ -22,19 +22,19 @@ public class MoveAction : Action
         base.perform(source);
         this.source = source;
         this.waitingForTarget = true;
-        int num1 = 0;
+        int transportCapacity = 0;
         string textAction = string.Empty;
         if (source.subType == Card.SubType.AIR)
         {
             AirUnit airUnit = (AirUnit)source;
-            num1 = airUnit.transport;
+            transportCapacity = airUnit.transport;
         }
         if (source.subType == Card.SubType.GROUND)
         {
             GroundUnit groundUnit = (GroundUnit)source;
-            num1 = groundUnit.transport;
+            transportCapacity = groundUnit.transport;
         }
-        if (num1 > 0)
+        if (transportCapacity > 0)
             textAction = "MoveTransport";
         else
             textAction = "Move";
@@ -63,19 +63,19 @@ public class MoveAction : Action
         {
             this.transportedCards.Add(target);
             this.waitingForTarget = true;
-            int num1 = 0;
+            int transportCapacity = 0;
             string textAction = string.Empty;
             if (this.source.subType == Card.SubType.AIR)
             {
                 AirUnit airUnit = (AirUnit)this.source;
-                num1 = airUnit.transport;
+                transportCapacity = airUnit.transport;
             }
             if (this.source.subType == Card.SubType.GROUND)
             {
                 GroundUnit groundUnit = (GroundUnit)this.source;
-                num1 = groundUnit.transport;
+                transportCapacity = groundUnit.transport;
             }
-            if (num1 > this.transportedCards.Count)
+            if (transportCapacity > this.transportedCards.Count)
                 this.player.setActionWaitingForTarget(this, "MoveTransport");
             else
                 this.player.setActionWaitingForTarget(this, "Move");
@@ -137,9 +137,9 @@ public class MoveAction : Action
         public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking)
         {
             MoveAction moveAction = (MoveAction)action;
-            bool flag = false;
+            bool hasTransportedCards = false;
             if (moveAction.transportedCards.Count > 0)
-                flag = true;
+                hasTransportedCards = true;
             
 			if (source.subType == Card.SubType.GROUND)
             {
@@ -148,7 +148,7 @@ public class MoveAction : Action
                 {
                     groundUnit.aboard.aboardUnits.Remove(groundUnit);
                     groundUnit.aboard.attachments.Remove(groundUnit);
-                    if (flag)
+                    if (hasTransportedCards)
                     {
                         foreach (GroundUnit u in (IEnumerable<Card>)moveAction.transportedCards)
                             groundUnit.aboard.aboardUnits.Remove(u);
@@ -157,7 +157,7 @@ public class MoveAction : Action
                 else if (player.firstPlayer)
                 {
                     ((Ground)groundUnit.place).unitsHerePlayer1.Remove(groundUnit);
-                    if (flag)
+                    if (hasTransportedCards)
                     {
                         foreach (GroundUnit card in (IEnumerable<Card>)moveAction.transportedCards)
                             ((Ground)groundUnit.place).unitsHerePlayer1.Remove(card);
@@ -166,7 +166,7 @@ public class MoveAction : Action
                 else
                 {
                     ((Ground)groundUnit.place).unitsHerePlayer2.Remove(groundUnit);
-                    if (flag)
+                    if (hasTransportedCards)
                     {
                         foreach (GroundUnit card in (IEnumerable<Card>)moveAction.transportedCards)
                             ((Ground)groundUnit.place).unitsHerePlayer2.Remove(card);
@@ -180,7 +180,7 @@ public class MoveAction : Action
                     if (player.firstPlayer)
                     {
                         ground.unitsHerePlayer1.Add(groundUnit);
-                        if (flag)
+                        if (hasTransportedCards)
                         {
                             foreach (GroundUnit u in moveAction.transportedCards)
                             {
@@ -193,7 +193,7 @@ public class MoveAction : Action
                     else
                     {
                         ground.unitsHerePlayer2.Add(groundUnit);
-                        if (flag)
+                        if (hasTransportedCards)
                         {
                             foreach (GroundUnit u in moveAction.transportedCards)
                             {
@@ -211,7 +211,7 @@ public class MoveAction : Action
                     groundUnit.place = null;
                     airUnit.aboardUnits.Add(groundUnit);
                     airUnit.attachments.Add(groundUnit);
-                    if (flag)
+                    if (hasTransportedCards)
                     {
                         foreach (GroundUnit u in moveAction.transportedCards)
                         {
@@ -224,14 +224,14 @@ public class MoveAction : Action
             }
             else
             {
-                AirUnit airUnit1 = (AirUnit)source;
+                AirUnit airUnit = (AirUnit)source;
                 Air air = (Air)target;
                 if (player.firstPlayer)
                 {
-                    airUnit1.place.unitsHerePlayer1.Remove(airUnit1);
-                    airUnit1.place = air;
-                    air.unitsHerePlayer1.Add(airUnit1);
-                    if (flag)
+                    airUnit.place.unitsHerePlayer1.Remove(airUnit);
+                    airUnit.place = air;
+                    air.unitsHerePlayer1.Add(airUnit);
+                    if (hasTransportedCards)
                     {
                         foreach (AirUnit a in (IEnumerable<Card>)moveAction.transportedCards)
                         {
@@ -243,10 +243,10 @@ public class MoveAction : Action
                 }
                 else
                 {
-                    airUnit1.place.unitsHerePlayer2.Remove(airUnit1);
-                    airUnit1.place = air;
-                    air.unitsHerePlayer2.Add(airUnit1);
-                    if (flag)
+                    airUnit.place.unitsHerePlayer2.Remove(airUnit);
+                    airUnit.place = air;
+                    air.unitsHerePlayer2.Add(airUnit);
+                    if (hasTransportedCards)
                     {
                         foreach (AirUnit a in (IEnumerable<Card>)moveAction.transportedCards)
                         {
@@ -296,8 +296,8 @@ public class MoveAction : Action
                     return true;
                 if (airUnit.transport > 0 && target.type == Card.Type.UNIT && (target.subType == Card.SubType.AIR && target.player == airUnit.player) && (moveAction.transportedCards.Count < airUnit.transport && target != airUnit))
                 {
-                    AirUnit airUnit2 = (AirUnit)target;
-                    if (airUnit2.place == airUnit.place && !moveAction.transportedCards.Contains(target) && moveAction.transportedCards.Count < airUnit.transport)
+                    AirUnit targetAirUnit = (AirUnit)target;
+                    if (targetAirUnit.place == airUnit.place && !moveAction.transportedCards.Contains(target) && moveAction.transportedCards.Count < airUnit.transport)
                         return true;
                 }
             }
@@ -323,8 +323,8 @@ public class MoveAction : Action
                 }
                 if (groundUnit.transport > 0 && target.type == Card.Type.UNIT && (target.subType == Card.SubType.GROUND && target.player == groundUnit.player) && (moveAction.transportedCards.Count < groundUnit.transport && target != groundUnit))
                 {
-                    GroundUnit groundUnit2 = (GroundUnit)target;
-                    if (groundUnit2.place == groundUnit.place && !moveAction.transportedCards.Contains(target) && moveAction.transportedCards.Count < groundUnit.transport)
+                    GroundUnit targetGroundUnit = (GroundUnit)target;
+                    if (targetGroundUnit.place == groundUnit.place && !moveAction.transportedCards.Contains(target) && moveAction.transportedCards.Count < groundUnit.transport)
                         return true;
                 }
             }

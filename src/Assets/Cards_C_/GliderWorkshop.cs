@@ -57,8 +57,8 @@ public class GliderWorkshop : MonoBehaviour
 
         public override Boolean resolve(SmartPlayer player, Card source, Card target, Action action, Boolean checking)
         {
-            TriggerAbilityAction action2 = (TriggerAbilityAction)action;
-            DestroyAction destroyAction = (DestroyAction)action2.triggeringAction;
+            TriggerAbilityAction triggerAction = (TriggerAbilityAction)action;
+            DestroyAction destroyAction = (DestroyAction)triggerAction.triggeringAction;
             Gear gear = (Gear)source;
             if (gear.attachedTo == destroyAction.destroyedFrom &&
                 destroyAction.source.player == player &&
@@ -74,10 +74,10 @@ public class GliderWorkshop : MonoBehaviour
 
         public override Boolean resolve(SmartPlayer player, Card source, Card target, Action action, Boolean checking)
         {
-            TriggerAbilityAction action2 = (TriggerAbilityAction)action;
-            if (player.discardPile.Contains(action2.triggeringAction.source))
+            TriggerAbilityAction triggerAction = (TriggerAbilityAction)action;
+            if (player.discardPile.Contains(triggerAction.triggeringAction.source))
             {
-                DestroyAction destroyAction = (DestroyAction)action2.triggeringAction;
+                DestroyAction destroyAction = (DestroyAction)triggerAction.triggeringAction;
                 player.discardPile.Remove(destroyAction.source);
                 player.consumedPile.Add(destroyAction.source);
 

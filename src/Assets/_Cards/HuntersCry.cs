@@ -91,10 +91,10 @@ public class HuntersCry : MonoBehaviour
         {
             int destiny = player.drawDestinyAction.perform();
             Unit unit = (Unit)target;
-            int num = 0;
+            int destinyBonus = 0;
             if (player.getTotalPoolToken() < 9)
-                num = 2;
-            if (destiny + num > unit.armor)
+                destinyBonus = 2;
+            if (destiny + destinyBonus > unit.armor)
                 player.damageAction.perform(unit);
             return true;
         }
@@ -121,23 +121,23 @@ public class HuntersCry : MonoBehaviour
     {
         public override float getUtility(SmartPlayer player, Card source)
         {
-            Unit unit1 = (Unit)source;
-            if (!unit1.damaged)
+            Unit targetUnit = (Unit)source;
+            if (!targetUnit.damaged)
             {
-                if (unit1.armor > 5)
+                if (targetUnit.armor > 5)
                     return 0.5f;
-                int num = 0;
+                int highestCost = 0;
                 List<Unit> unitsPlayer = GameHelper.combatLocation.getUnitsPlayer(player.firstPlayer);
                 using (List<Unit>.Enumerator enumerator = unitsPlayer.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
                     {
-                        Unit current = enumerator.Current;
-                        if (current.cost > num)
-                            num = current.cost;
+                        Unit unit = enumerator.Current;
+                        if (unit.cost > highestCost)
+                            highestCost = unit.cost;
                     }
                 }
-                if (unit1.cost >= num)
+                if (targetUnit.cost >= highestCost)
                     return 1f;
             }
             return 0.5f;

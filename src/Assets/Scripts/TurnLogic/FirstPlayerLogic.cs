@@ -122,8 +122,8 @@ public class FirstPlayerLogic : SmartPlayer {
             }
             action.resetEffects(this.firstPlayer, false);
           }
-          foreach (Action action2 in this.opponent.actions) {
-            action2.resetEffects(this.firstPlayer, false);
+          foreach (Action opponentAction in this.opponent.actions) {
+            opponentAction.resetEffects(this.firstPlayer, false);
           }
           this.destroyAction.resetEffects(this.firstPlayer, false);
           this.opponent.destroyAction.resetEffects(this.firstPlayer, false);
@@ -138,18 +138,18 @@ public class FirstPlayerLogic : SmartPlayer {
           foreach (Card card in this.cardsInPlay) {
             card.reset(false, this.firstPlayer);
           }
-          foreach (Card card2 in this.opponent.cardsInPlay) {
-            card2.reset(false, this.firstPlayer);
+          foreach (Card opponentCard in this.opponent.cardsInPlay) {
+            opponentCard.reset(false, this.firstPlayer);
           }
           int i;
           for (i = 0; i < this.cardsInPlay.Count; ) {
-            int num;
-            num = this.cardsInPlay.Count;
-            Card card3;
-            card3 = this.cardsInPlay[i];
-            card3.resolveOngoingEffects();
-            if (num == this.cardsInPlay.Count) {
-              card3.attachTriggers();
+            int cardsInPlayCount;
+            cardsInPlayCount = this.cardsInPlay.Count;
+            Card cardInPlay;
+            cardInPlay = this.cardsInPlay[i];
+            cardInPlay.resolveOngoingEffects();
+            if (cardsInPlayCount == this.cardsInPlay.Count) {
+              cardInPlay.attachTriggers();
               i++;
             }
           }
@@ -182,42 +182,42 @@ public class FirstPlayerLogic : SmartPlayer {
                 allCards.AddRange(this.opponent.cardsInPlay);
                 allCards.AddRange(this.hand);
                 allCards.AddRange(this.showCards);
-                foreach (Action action3 in this.stack.actions) {
-                  if (action3.source != null) {
-                    allCards.Add(action3.source);
+                foreach (Action stackedAction in this.stack.actions) {
+                  if (stackedAction.source != null) {
+                    allCards.Add(stackedAction.source);
                   }
                 }
                 this.checkTargets(allCards);
-                foreach (Card card4 in allCards) {
-                  if (card4.canBeTargeted) {
-                    this.actionWaitingForTarget.setTarget(card4);
+                foreach (Card card in allCards) {
+                  if (card.canBeTargeted) {
+                    this.actionWaitingForTarget.setTarget(card);
                     break;
                   }
                 }
               }
             }
             else {
-              List<Card> allCards2;
-              allCards2 = new List<Card>();
-              allCards2.AddRange(this.cardsInPlay);
+              List<Card> allCards;
+              allCards = new List<Card>();
+              allCards.AddRange(this.cardsInPlay);
               if (this.resourcePile.Count > 0) {
-                allCards2.Add(this.resourcePile.Top());
+                allCards.Add(this.resourcePile.Top());
               }
               if (this.mainDeck.Count > 0) {
-                allCards2.Add(this.mainDeck.Top());
+                allCards.Add(this.mainDeck.Top());
               }
               if (this.consumedPile.Count > 0) {
-                allCards2.Add(this.consumedPile.Top());
+                allCards.Add(this.consumedPile.Top());
               }
-              allCards2.AddRange(this.opponent.cardsInPlay);
-              allCards2.AddRange(this.hand);
-              allCards2.AddRange(this.showCards);
-              foreach (Action action4 in this.stack.actions) {
-                if (action4.source != null) {
-                  allCards2.Add(action4.source);
+              allCards.AddRange(this.opponent.cardsInPlay);
+              allCards.AddRange(this.hand);
+              allCards.AddRange(this.showCards);
+              foreach (Action stackedAction in this.stack.actions) {
+                if (stackedAction.source != null) {
+                  allCards.Add(stackedAction.source);
                 }
               }
-              this.checkTargets(allCards2);
+              this.checkTargets(allCards);
             }
           }
           else if (TurnHelper.discardInitiative == TurnHelper.Turn.FIRSTPLAYERTURN) {
@@ -245,17 +245,17 @@ public class FirstPlayerLogic : SmartPlayer {
             this.recycle();
             this.activationActionPerformed = false;
             this.addPoolCardAction.cardAdded = false;
-            foreach (Card card5 in this.cardsInPlay) {
-              card5.reset(true, this.firstPlayer);
+            foreach (Card card in this.cardsInPlay) {
+              card.reset(true, this.firstPlayer);
             }
-            foreach (Card card6 in this.opponent.cardsInPlay) {
-              card6.reset(true, this.firstPlayer);
+            foreach (Card opponentCard in this.opponent.cardsInPlay) {
+              opponentCard.reset(true, this.firstPlayer);
             }
-            foreach (Action action5 in this.actions) {
-              action5.resetEffects(this.firstPlayer, true);
+            foreach (Action action in this.actions) {
+              action.resetEffects(this.firstPlayer, true);
             }
-            foreach (Action action6 in this.opponent.actions) {
-              action6.resetEffects(this.firstPlayer, true);
+            foreach (Action opponentAction in this.opponent.actions) {
+              opponentAction.resetEffects(this.firstPlayer, true);
             }
             this.destroyAction.resetEffects(this.firstPlayer, true);
             this.opponent.destroyAction.resetEffects(this.firstPlayer, true);
@@ -271,48 +271,48 @@ public class FirstPlayerLogic : SmartPlayer {
           }
           else {
             this.unsetAllCards();
-            bool flag;
-            flag = false;
+            bool hasSelectableCards;
+            hasSelectableCards = false;
             this.discardPile.enforceOrganize();
-            bool flag2;
-            flag2 = false;
+            bool battleSideEmpty;
+            battleSideEmpty = false;
             if (TurnHelper.turn == TurnHelper.Turn.FIRSTPLAYERTURN && TurnHelper.initiative == TurnHelper.Turn.FIRSTPLAYERTURN && TurnHelper.phase == TurnHelper.Phase.COMBATPHASE && TurnHelper.combatStep != TurnHelper.CombatStep.NONE && TurnHelper.combatStep != TurnHelper.CombatStep.REGROUPSTEP) {
               foreach (Location location in this.table.locations) {
                 if (location.battleHere && (location.unitsHerePlayer1.Count == 0 || location.unitsHerePlayer2.Count == 0)) {
-                  flag2 = true;
+                  battleSideEmpty = true;
                 }
               }
             }
-            if (flag2) {
+            if (battleSideEmpty) {
               TurnHelper.abortBattle();
             }
-              List<Card> allCards3;
-              allCards3 = new List<Card>();
-              allCards3.AddRange(this.cardsInPlay);
+              List<Card> allCards;
+              allCards = new List<Card>();
+              allCards.AddRange(this.cardsInPlay);
               if (this.resourcePile.Count > 0) {
-                allCards3.Add(this.resourcePile.Top());
+                allCards.Add(this.resourcePile.Top());
               }
               if (this.mainDeck.Count > 0) {
-                allCards3.Add(this.mainDeck.Top());
+                allCards.Add(this.mainDeck.Top());
               }
               if (this.consumedPile.Count > 0) {
-                allCards3.Add(this.consumedPile.Top());
+                allCards.Add(this.consumedPile.Top());
               }
-              allCards3.AddRange(this.opponent.cardsInPlay);
-              allCards3.AddRange(this.hand);
-              allCards3.AddRange(this.showCards);
-              foreach (Action action7 in this.stack.actions) {
-                if (action7.source != null) {
-                  allCards3.Add(action7.source);
+              allCards.AddRange(this.opponent.cardsInPlay);
+              allCards.AddRange(this.hand);
+              allCards.AddRange(this.showCards);
+              foreach (Action stackedAction in this.stack.actions) {
+                if (stackedAction.source != null) {
+                  allCards.Add(stackedAction.source);
                 }
               }
               if (this.actionWaitingForTarget != null) {
-                flag = this.checkTargets(allCards3);
+                hasSelectableCards = this.checkTargets(allCards);
               }
               else {
-                flag = this.checkActions(allCards3);
+                hasSelectableCards = this.checkActions(allCards);
               }
-              if (!flag && !this.timerActivated && TurnHelper.initiative == TurnHelper.Turn.FIRSTPLAYERTURN && TurnHelper.turn == TurnHelper.Turn.FIRSTPLAYERTURN && TurnHelper.combatStep != TurnHelper.CombatStep.COMBATFATESTEP && TurnHelper.combatStep != TurnHelper.CombatStep.ATTRITIONSTEP && TurnHelper.combatStep != TurnHelper.CombatStep.FORCESTEP && TurnHelper.combatStep != TurnHelper.CombatStep.LOSSSTEP && TurnHelper.combatStep != TurnHelper.CombatStep.REGROUPSTEP  && !BattleTutorial.tutorialEnabled) {
+              if (!hasSelectableCards && !this.timerActivated && TurnHelper.initiative == TurnHelper.Turn.FIRSTPLAYERTURN && TurnHelper.turn == TurnHelper.Turn.FIRSTPLAYERTURN && TurnHelper.combatStep != TurnHelper.CombatStep.COMBATFATESTEP && TurnHelper.combatStep != TurnHelper.CombatStep.ATTRITIONSTEP && TurnHelper.combatStep != TurnHelper.CombatStep.FORCESTEP && TurnHelper.combatStep != TurnHelper.CombatStep.LOSSSTEP && TurnHelper.combatStep != TurnHelper.CombatStep.REGROUPSTEP  && !BattleTutorial.tutorialEnabled) {
 
                 Debug.Log("First player passes automatically");
                 flagActivatePassButton = false;
@@ -342,7 +342,7 @@ public class FirstPlayerLogic : SmartPlayer {
   private bool checkActions(List<Card> allCards) {
     bool result = false;
     foreach (Card card in allCards) {
-      int num = 0;
+      int actionIndex = 0;
       foreach (Action action in this.actions) {
         if (action.check(card)) {
 
@@ -379,20 +379,20 @@ public class FirstPlayerLogic : SmartPlayer {
 
           result = true;
           card.setCanBeSelected(true, this.firstPlayer);
-          card.addApplicableAction(num, this.firstPlayer);
+          card.addApplicableAction(actionIndex, this.firstPlayer);
         }
-        num++;
+        actionIndex++;
       }
-      int num2 = 0;
+      int abilityIndex = 0;
       foreach (ActivatedAbility activatedAbility in card.activatedAbilities) {
         this.activateAbilityAction = new ActivateAbilityAction((SmartPlayer)this);
         this.activateAbilityAction.setAbility(activatedAbility);
         if (this.activateAbilityAction.check(card)) {
           card.setCanBeSelected(true, this.firstPlayer);
           result = true;
-          card.addActivableAbility(num2, this.firstPlayer);
+          card.addActivableAbility(abilityIndex, this.firstPlayer);
         }
-        num2++;
+        abilityIndex++;
       }
     }
     return result;
@@ -414,41 +414,41 @@ public class FirstPlayerLogic : SmartPlayer {
       }
     }
     else if (TurnHelper.phase == TurnHelper.Phase.PRODUCTIONPHASE && TurnHelper.turn == TurnHelper.Turn.FIRSTPLAYERTURN && mainDeck.Count > 0) {
-      foreach (Light light2 in this.reserveLights) {
-        light2.intensity = 5f;
+      foreach (Light light in this.reserveLights) {
+        light.intensity = 5f;
       }
     }
 
     if (TurnHelper.phase == TurnHelper.Phase.DRAWPHASE && resourcePile.Count > 0 && TurnHelper.turn == TurnHelper.Turn.FIRSTPLAYERTURN) {
-      foreach (Light light3 in this.activeLights) {
-        light3.intensity = 5f;
+      foreach (Light light in this.activeLights) {
+        light.intensity = 5f;
       }
     }
     else {
-      foreach (Light light3 in this.activeLights) {
-        light3.intensity = 0f;
+      foreach (Light light in this.activeLights) {
+        light.intensity = 0f;
       }
     }
   }
 
   public void startLocations() {
-    Card card = this.createCard("AirCenterFlank");
-    this.tableLocations.Add(card);
-    this.cardsInPlay.Add(card);
-    Card card2 = this.createCard("GroundCenterFlank");
-    this.tableLocations.Add(card2);
-    this.cardsInPlay.Add(card2);
-    Card card3 = this.createCard("GroundLeftFlank");
-    this.tableLocations.Add(card3);
-    this.cardsInPlay.Add(card3);
-    Card card4 = this.createCard("AirRightFlank");
-    this.tableLocations.Add(card4);
-    this.cardsInPlay.Add(card4);
-    Card card5 = this.createCard("AirLeftFlank");
-    this.tableLocations.Add(card5);
-    this.cardsInPlay.Add(card5);
-    Card card6 = this.createCard("GroundRightFlank");
-    this.tableLocations.Add(card6);
-    this.cardsInPlay.Add(card6);
+    Card airCenterFlank = this.createCard("AirCenterFlank");
+    this.tableLocations.Add(airCenterFlank);
+    this.cardsInPlay.Add(airCenterFlank);
+    Card groundCenterFlank = this.createCard("GroundCenterFlank");
+    this.tableLocations.Add(groundCenterFlank);
+    this.cardsInPlay.Add(groundCenterFlank);
+    Card groundLeftFlank = this.createCard("GroundLeftFlank");
+    this.tableLocations.Add(groundLeftFlank);
+    this.cardsInPlay.Add(groundLeftFlank);
+    Card airRightFlank = this.createCard("AirRightFlank");
+    this.tableLocations.Add(airRightFlank);
+    this.cardsInPlay.Add(airRightFlank);
+    Card airLeftFlank = this.createCard("AirLeftFlank");
+    this.tableLocations.Add(airLeftFlank);
+    this.cardsInPlay.Add(airLeftFlank);
+    Card groundRightFlank = this.createCard("GroundRightFlank");
+    this.tableLocations.Add(groundRightFlank);
+    this.cardsInPlay.Add(groundRightFlank);
   }
 }

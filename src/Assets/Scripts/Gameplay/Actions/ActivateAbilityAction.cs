@@ -80,11 +80,11 @@ public class ActivateAbilityAction : Action {
 
 					if(TurnHelper.initiative == (player.firstPlayer ? TurnHelper.Initiative.PLAYER1 : TurnHelper.Initiative.PLAYER2)) {
 						if(player.cardsInPlay.Contains(source) && player.triggersLeft <= 0 && player.showCards.Count() <= 0) {
-						ActivateAbilityAction action1 = (ActivateAbilityAction)action;
+						ActivateAbilityAction abilityAction = (ActivateAbilityAction)action;
 
-							if(action1.ability.timesPerformed < action1.ability.dots) {
-								if(action1.ability.performingCondition != null) {
-									return action1.ability.performingCondition.resolve(player, source, target, action, checking);
+							if(abilityAction.ability.timesPerformed < abilityAction.ability.dots) {
+								if(abilityAction.ability.performingCondition != null) {
+									return abilityAction.ability.performingCondition.resolve(player, source, target, action, checking);
 								} else {
 									return true;
 								}
@@ -102,8 +102,8 @@ public class ActivateAbilityAction : Action {
 		public DefaultEffect() {}
 
 		public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking) {
-			ActivateAbilityAction action1 = (ActivateAbilityAction)action;
-			return action1.ability.effect.resolve(player, source, target, action, checking);
+			ActivateAbilityAction abilityAction = (ActivateAbilityAction)action;
+			return abilityAction.ability.effect.resolve(player, source, target, action, checking);
 		}
 	}
 
@@ -112,12 +112,12 @@ public class ActivateAbilityAction : Action {
 		public DefaultCost() {}
 
 		public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking) {
-			ActivateAbilityAction action1 = (ActivateAbilityAction)action;
+			ActivateAbilityAction abilityAction = (ActivateAbilityAction)action;
 
 			if(checking) {
-				if(player.resourcePile.Count >= action1.ability.energyCost) {
-					if(action1.ability.cost != null) {
-						return action1.ability.cost.resolve(player, source, target, action, checking);
+				if(player.resourcePile.Count >= abilityAction.ability.energyCost) {
+					if(abilityAction.ability.cost != null) {
+						return abilityAction.ability.cost.resolve(player, source, target, action, checking);
 					} else {
 						return true;
 					}
@@ -125,10 +125,10 @@ public class ActivateAbilityAction : Action {
 					return false;
 				}
 			} else {
-				player.payEnergy(action1.ability.energyCost);
+				player.payEnergy(abilityAction.ability.energyCost);
 
-				if(action1.ability.cost != null) {
-					return action1.ability.cost.resolve(player, source, target, action, checking);
+				if(abilityAction.ability.cost != null) {
+					return abilityAction.ability.cost.resolve(player, source, target, action, checking);
 				} else {
 					return true;
 				}
@@ -141,10 +141,10 @@ public class ActivateAbilityAction : Action {
 		public DefaultTargetCondition() {}
 
 		public override bool resolve(SmartPlayer player, Card source, Card target, Action action, bool checking) {
-			ActivateAbilityAction action1 = (ActivateAbilityAction)action;
+			ActivateAbilityAction abilityAction = (ActivateAbilityAction)action;
 
-			if(action1.ability.targetCondition != null) {
-				return action1.ability.targetCondition.resolve(player, source, target, action, checking);
+			if(abilityAction.ability.targetCondition != null) {
+				return abilityAction.ability.targetCondition.resolve(player, source, target, action, checking);
 			} else {
 				return true;
 			}
