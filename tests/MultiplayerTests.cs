@@ -33,7 +33,7 @@ public class MultiplayerTests : IDisposable
 		return f;
 	}
 
-	void start()
+	void start(string webHost = null)
 	{
 		MenuHelper.firstExecution = true;
 		MenuHelper.menuDestination = MenuHelper.MenuDestination.MAIN_MENU;
@@ -41,7 +41,7 @@ public class MultiplayerTests : IDisposable
 		GameHelper.gameType = GameHelper.GameType.NONE;
 		GameHelper.Reset();
 		UserData.otherPlayerUserName = UserData.otherPlayerDeckContent = string.Empty;
-		host = new GameHost(dataPath: folder(), resourcesRoot: Path.Combine(root(), "src", "Assets", "Resources"), playerName: "Tester", webHost: "127.0.0.1:" + server.webPort,
+		host = new GameHost(dataPath: folder(), resourcesRoot: Path.Combine(root(), "src", "Assets", "Resources"), playerName: "Tester", webHost: webHost ?? "127.0.0.1:" + server.webPort,
 			chatHost: "127.0.0.1:" + server.chatPort, photonHost: "127.0.0.1:" + server.roomsPort);
 		host.LoadScene("Menu");
 	}
@@ -134,6 +134,23 @@ public class MultiplayerTests : IDisposable
 		Assert.Equal("Bob", UserData.otherPlayerUserName);
 		Assert.Contains("<script>", UserData.otherPlayerDeckContent);
 		Assert.NotNull(UserData.otherPlayerAvatarTexture);
+	}
+
+	// the room's master cannot read the opponent's rank (its web requests are refused): the match starts all the same
+	[Fact]
+	public void TheMatchStartsWhenTheOpponentsRankCannotBeRead()
+	{
+		start(webHost: "127.0.0.1:9");
+		other = new OtherGame("Bob", folder(), server);
+		click("Multiplayer");
+		other.send("click Multiplayer");
+		until(() => shows("Bob"), "Bob in the player list");
+		other.skip();
+		click("Challenge");
+		until(() => other.shows("Tester challenges you!"), "the challenge at Bob's");
+		other.send("click Accept");
+		until(() => Application.loadedLevelName == "TableScene", "the table here");
+		until(() => other.shows("--- TableScene ---"), "the table at Bob's");
 	}
 
 	Table table { get { return (Table)UnityEngine.Object.FindObjectOfType(typeof(Table)); } }
