@@ -40,6 +40,7 @@ public class Back : MonoBehaviour {
             }
             else if(card.canBeSelected)
             {
+                player.actions[card.applicableActionsPlayer1[0]].keepInitiative = pumpUp;
                 player.actions[card.applicableActionsPlayer1[0]].perform(card);
             }
         }

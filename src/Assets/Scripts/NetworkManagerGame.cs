@@ -357,6 +357,7 @@ public class NetworkManagerGame : Photon.MonoBehaviour {
 		if (fromClient("getSelectedBack", cardID, pumpUp)) return;
 		Card c = card(cardID);
 		if (c.clientCanBeSelected && c.applicableActionsPlayer2.Count > 0) {
+			clientPlayer().actions[c.applicableActionsPlayer2[0]].keepInitiative = pumpUp;
 			clientPlayer().actions[c.applicableActionsPlayer2[0]].perform(c);
 		}
 	}
